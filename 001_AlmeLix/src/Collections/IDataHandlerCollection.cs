@@ -1,0 +1,11 @@
+using AlmeLix.Core;
+
+namespace AlmeLix.Collections
+{
+	/// <summary>
+	/// Handler list with the null and duplicate rules of GenericObjectCollection.
+	/// </summary>
+	internal class IDataHandlerCollection : GenericObjectCollection<IDataHandler>
+	{
+	}
+}

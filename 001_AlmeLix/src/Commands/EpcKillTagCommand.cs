@@ -1,0 +1,46 @@
+using AlmeLix.Core;
+using AlmeLix.Properties;
+using AlmeLix.Utilities;
+using AlmeLix.Responses;
+
+
+namespace AlmeLix.Commands
+{
+    class EpcKillTagCommand : ByteArrayCommand
+    {
+        public EpcKillTagCommand(byte[] pwd) : base(CommandIdentifier.KILL, pwd)
+        {
+        }
+
+        /// <summary>
+        /// Any reply that is not a NACK counts as success.
+        /// </summary>
+        internal override bool NotifyResponse(IResponseHandler handler, PropertyFactory factory)
+        {
+            if (handler == null)
+            {
+                return false;
+            }
+            IUhfResponseHandler handler2 = handler as IUhfResponseHandler;
+            if (handler2 == null)
+            {
+                return false;
+            }
+
+            NackResponse nack = Response as NackResponse;
+
+            if (nack != null)
+            {
+                handler2.EpcKillTagFailed(this, nack);
+            }
+            else
+            {
+                // If the reply is not an EpcKillResponse, the cast gives null and the handler gets
+                // null.
+                handler2.EpcKillTagResponse(this, Response as EpcKillResponse);
+            }
+            return true;
+        }
+
+    }
+}

@@ -1,0 +1,80 @@
+namespace AlmeLix.Utilities
+{
+    using System.Collections.Generic;
+
+    using AlmeLix.Core;
+    using AlmeLix.Responses;
+
+    /// <summary>
+    /// Routes GET_PROPERTY replies to the class info registered for the 16-bit property id held in
+    /// the first two payload bytes.
+    /// </summary>
+    internal class GetPropertyClassInfo : CommandIdentifierClassInfo
+    {
+        private Dictionary<int, CommandIdentifierClassInfo> _propertyMap;
+
+        public GetPropertyClassInfo()
+            :base(9, null)
+        {
+            this._propertyMap = new Dictionary<int, CommandIdentifierClassInfo>();
+        }
+
+        public CommandIdentifierClassInfo GetClassInfo(ushort propertyIdentifier)
+        {
+            CommandIdentifierClassInfo classInfo;
+            // An unknown id yields null rather than throwing.
+            this._propertyMap.TryGetValue((int)propertyIdentifier, out classInfo);
+            return classInfo;
+        }
+
+        /// <summary>
+        /// The first registration wins. A null entry or an id already present returns false and
+        /// leaves the map unchanged.
+        /// </summary>
+        public bool AddResponseMap(CommandIdentifierClassInfo classInfo)
+        {
+            if (classInfo == null)
+                return false;
+            if (this._propertyMap.ContainsKey(classInfo.CommandIdentifier))
+                return false;
+
+            this._propertyMap[(int)classInfo.CommandIdentifier] = classInfo;
+            return true;
+        }
+
+        public bool AddResponseMap(int propertyIdentifier, System.Type classInfo)
+        {
+            if (classInfo == null)
+                return false;
+            if (this._propertyMap.ContainsKey(propertyIdentifier))
+                return false;
+
+            this._propertyMap[propertyIdentifier] = new CommandIdentifierClassInfo(propertyIdentifier, classInfo);
+            return true;
+        }
+
+        public override AlmeLixResponse GetResponse(AlmeLixPacket packet, bool async)
+        {
+            if (packet == null)
+                return null;
+
+            CommandIdentifier command = packet.Command;
+            if (command != CommandIdentifier.GET_PROPERTY)
+                return null;
+
+            int payloadSize = packet.PayloadSize;
+            // Fewer than two payload bytes cannot hold the property id.
+            if (payloadSize < 2)
+                return null;
+
+            // Null is returned for a null packet, another command, a short payload or an
+            // unregistered id. Only otherwise is the registered entry asked to build the response.
+            ushort propertyIdentifier = AlmeLixPacket.MakeWord(packet.Data, packet.PayloadIndex);
+            CommandIdentifierClassInfo classInfo = this.GetClassInfo(propertyIdentifier);
+            if (classInfo == null)
+                return null;
+
+            return classInfo.GetResponse(packet, async);
+        }
+    }
+}

@@ -7,11 +7,15 @@ namespace AlmeLix.Commands
     internal class EpcLockCommand : ByteArrayCommand
     {
         /// <summary>
-        /// Four bytes are always returned, and lockBits does not change their contents.
+        /// The four bytes of lockBits, high byte first.
         /// </summary>
         public static byte[] GetLockBytes(uint lockBits)
         {
             byte[] data = new byte[sizeof (int)];
+            data[0] = (byte)(lockBits >> 24);
+            data[1] = (byte)(lockBits >> 16);
+            data[2] = (byte)(lockBits >> 8);
+            data[3] = (byte)lockBits;
 
             return data;
         }

@@ -12,7 +12,7 @@ namespace AlmeLix.Commands
         /// 8-byte ID gives 15.
         /// </summary>
         public ReadBlocksCommand(byte[] tagId, byte blockIndex, byte blockCount)
-            : base(CommandIdentifier.READ_BLOCKS, (uint) (7 + tagId.Length))
+            : base(CommandIdentifier.READ_BLOCKS, (7 + tagId.Length))
         {
             byte tlen = (byte)tagId.Length;
 

@@ -12,7 +12,7 @@ namespace AlmeLix.Commands
         /// 8-byte ID and 4 data bytes give 18.
         /// </summary>
         public WriteBlockCommand(byte[] tagId, byte blockIndex, byte[] blockData)
-            : base(CommandIdentifier.WRITE_BLOCK, (uint) (6 + tagId.Length + blockData.Length))
+            : base(CommandIdentifier.WRITE_BLOCK, (6 + tagId.Length + blockData.Length))
         {
             // Byte casts truncate lengths above 255.
             byte tlen = (byte)tagId.Length;

@@ -12,7 +12,7 @@ namespace AlmeLix.Commands
         /// e.g. an 8-byte ID and 16 data bytes give 31.
         /// </summary>
         public WriteBlocksCommand(byte[] tagId, byte blockIndex, byte blockCount, byte[] blockData)
-            : base(CommandIdentifier.WRITE_BLOCKS, (uint) (7 + tagId.Length + blockData.Length))
+            : base(CommandIdentifier.WRITE_BLOCKS, (7 + tagId.Length + blockData.Length))
         {
             // Lengths are cast to byte, so an ID or data block longer than 255 bytes would be
             // truncated here.

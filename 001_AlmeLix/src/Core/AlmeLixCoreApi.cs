@@ -11,7 +11,7 @@ namespace AlmeLix.Core
 	/// <summary>
 	///  This class allows sending commands to a device and registering handlers for responses.
 	/// </summary>
-	public class AlmeLixCoreApi : AlmeLix.Responses.ResponseHandler
+	public class AlmeLixCoreApi : AlmeLix.Core.ResponseHandler
 	{
 		/// <summary>
 		/// The session is the only transport; SendCommand refuses to send while it is null, and

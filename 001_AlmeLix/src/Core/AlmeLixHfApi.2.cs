@@ -8,7 +8,7 @@ namespace AlmeLix.Core
 	/// <summary>
 	/// This class implements commands associated with a High-Frequency (HF) class tag reader.
 	/// </summary>
-	public class AlmeLixHfApi : AlmeLixCoreApi, IHfResponseHandler
+	public partial class AlmeLixHfApi : AlmeLixCoreApi, IHfResponseHandler
 	{
 		/// <summary>
 		/// This is the constructor for the AlmeLixHfApi class.

@@ -70,13 +70,14 @@ namespace AlmeLix.Core
         }
 
         /// <summary>
-        /// Builds a bare four-byte packet with only the header set. The size word and checksum stay
-        /// unset until ComputePayloadSizeAndChecksum runs.
+        /// Builds a bare four-byte packet with only the header set and the status that success
+        /// gives. The size word and checksum stay unset until ComputePayloadSizeAndChecksum runs.
         /// </summary>
         public AlmeLixPacket(CommandIdentifier cmd, bool success)
             : this(4)
         {
             this.Command = cmd;
+            this.Status = success ? CommandStatus.Ok : CommandStatus.Failed;
         }
 
         /// <summary>
@@ -101,8 +102,8 @@ namespace AlmeLix.Core
             if (packet != null)
             {
                 // A NACK copy takes its Command, and so byte 0, from the failed command in the
-                // payload, and its Status from the next byte. It no longer reads as CMD_NACK.
-                if (packet.Header == (byte)CommandIdentifier.CMD_NACK)
+                // payload, and its Status from the next byte. It no longer reads as NACK.
+                if (packet.Header == (byte)CommandIdentifier.NACK)
                     this.InitializeFromNackResponse(packet);
                 else
                     this.Command = (CommandIdentifier)packet.Header;

@@ -15,6 +15,8 @@ namespace AlmeLix.Utilities
 		public AlmeLixInvoker()
 		{ 
 			_control = new Control();
+			// Invoke needs the window handle, so it is made now, on the constructing thread.
+			IntPtr handle = _control.Handle;
 		}
 		
 		public void Invoke(Delegate method)

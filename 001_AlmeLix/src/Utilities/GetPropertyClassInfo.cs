@@ -59,7 +59,7 @@ namespace AlmeLix.Utilities
                 return null;
 
             CommandIdentifier command = packet.Command;
-            if (command != CommandIdentifier.GET_PROPERTY)
+            if (command != AlmeLix.Core.CommandIdentifier.GET_PROPERTY)
                 return null;
 
             int payloadSize = packet.PayloadSize;

@@ -1,0 +1,380 @@
+// Stand-in for the RFID reader device. The library reaches the real reader over a Bluetooth serial
+// link; here the reader listens on TCP instead and answers the same packet protocol.
+//
+// Usage: mono AlmeLixReader.exe HOST:PORT
+// A hex tag id typed on standard input (most significant byte first, e.g. E0040100A1B2C3D4) is a
+// scan: it becomes the last scanned tag, is kept as an entry, and is sent to the connected client
+// as the async marker followed by a GET_TAG_ID reply.
+//
+// Packet: [0] command id, [1..2] payload size big-endian, payload, last byte the XOR of every byte
+// before it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace AlmeLixReader
+{
+    internal static class Reader
+    {
+        // Command ids (CommandIdentifier.cs).
+        const byte NO_OP = 0, GET_TAG_ID = 1, BEEP = 3, SET_PROPERTY = 8, GET_PROPERTY = 9,
+            SAVE_PROPERTIES = 16, LOAD_PROPERTIES = 17, NACK = 31, GET_STATUS = 35, SET_SCANNING = 50,
+            SET_BT_PIN = 64, SET_BT_NAME = 66, GET_BT_NAME = 67, GET_ENTRY_COUNT = 96, GET_ENTRY = 97,
+            CLEAR_ENTRIES = 98, ASYNC_PACKET = 112, FACTORY_RESET = 116, BEGIN_COMMANDS = 128,
+            END_COMMANDS = 136, POWER_DOWN = 145, TURN_OFF_BT = 146, TURN_ON_BT = 147,
+            HEARTBEAT = 150, ENABLE_CHANNEL = 151;
+
+        // Status codes (CommandStatus.cs).
+        const byte ST_FAILED = 0x01, ST_NOT_IMPLEMENTED = 0x03, ST_CHECKSUM_FAILED = 0x07,
+            ST_INVALID_PROPERTY = 0x51, ST_INVALID_VALUE = 0x52, ST_INVALID_INDEX = 0x53;
+
+        // Property ids (PropertyIdentifier in AlmeLix.cs).
+        const ushort PROP_VERSION_INFO = 0x17, PROP_BOOTLOADER_VERSION = 0x18;
+
+        // The reader's own fields.
+        const byte BATTERY = 100;
+        const byte HW_MAJOR = 1, HW_MINOR = 0;
+        const byte FW_MAJOR = 2, FW_MINOR = 1, FW_BRANCH = 0;
+        const ushort FW_BUILD = 15;
+        const byte BL_MAJOR = 1, BL_MINOR = 0, BL_BRANCH = 0;
+        const ushort BL_BUILD = 3;
+
+        class Entry
+        {
+            public byte[] Timestamp; // 6 bytes: year within century, month, day, hour, minute, second
+            public byte[] TagLsbFirst;
+        }
+
+        static readonly object _lock = new object();
+        static Stream _client;                       // the connected client, or null
+        static string _btName = "AlmeLixReader";
+        static string _btPin = "0000";
+        static readonly Dictionary<ushort, byte[]> _properties = new Dictionary<ushort, byte[]>();
+        static readonly List<Entry> _entries = new List<Entry>();
+        static Entry _lastTag;
+        static string _reply;                        // what the current request was answered with
+
+        static int Main(string[] args)
+        {
+            IPEndPoint endPoint;
+            if (args.Length != 1 || (endPoint = ParseEndPoint(args[0])) == null)
+            {
+                Console.Error.WriteLine("usage: AlmeLixReader HOST:PORT");
+                return 2;
+            }
+
+            // Read-only properties a reader has from the factory, in the layout their property
+            // classes read (value bytes after the 2-byte property id).
+            _properties[PROP_VERSION_INFO] = new byte[] {
+                HW_MAJOR, HW_MINOR, FW_MAJOR, FW_MINOR, FW_BRANCH, (byte)(FW_BUILD >> 8), (byte)FW_BUILD };
+            _properties[PROP_BOOTLOADER_VERSION] = new byte[] {
+                BL_MAJOR, BL_MINOR, BL_BRANCH, (byte)(BL_BUILD >> 8), (byte)BL_BUILD };
+
+            TcpListener listener = new TcpListener(endPoint);
+            listener.Start();
+            Console.WriteLine("listening on {0}", endPoint);
+
+            Thread input = new Thread(ReadInput);
+            input.IsBackground = true;
+            input.Start();
+
+            while (true)
+            {
+                TcpClient tcp = listener.AcceptTcpClient();
+                tcp.NoDelay = true;
+                Console.WriteLine("connected {0}", tcp.Client.RemoteEndPoint);
+                try
+                {
+                    Serve(tcp.GetStream());
+                }
+                catch (IOException) { }
+                catch (SocketException) { }
+                catch (ObjectDisposedException) { }
+                lock (_lock) { _client = null; }
+                tcp.Close();
+                Console.WriteLine("disconnected");
+            }
+        }
+
+        static IPEndPoint ParseEndPoint(string s)
+        {
+            int colon = s.LastIndexOf(':');
+            if (colon <= 0) return null;
+            IPAddress address;
+            int port;
+            string host = s.Substring(0, colon);
+            if (!int.TryParse(s.Substring(colon + 1), out port) || port <= 0 || port > 65535) return null;
+            if (!IPAddress.TryParse(host, out address))
+            {
+                try
+                {
+                    IPAddress[] all = Dns.GetHostAddresses(host);
+                    if (all.Length == 0) return null;
+                    address = all[0];
+                }
+                catch (SocketException) { return null; }
+            }
+            return new IPEndPoint(address, port);
+        }
+
+        // ---------------------------------------------------------------- connection
+
+        static void Serve(NetworkStream stream)
+        {
+            lock (_lock) { _client = stream; }
+            List<byte> buffer = new List<byte>();
+            byte[] chunk = new byte[1024];
+            while (true)
+            {
+                int n = stream.Read(chunk, 0, chunk.Length);
+                if (n <= 0) return;
+                for (int i = 0; i < n; i++) buffer.Add(chunk[i]);
+
+                // Take every complete packet out of the buffer.
+                while (buffer.Count >= 4)
+                {
+                    int total = 4 + ((buffer[1] << 8) | buffer[2]);
+                    if (buffer.Count < total) break;
+                    byte[] packet = buffer.GetRange(0, total).ToArray();
+                    buffer.RemoveRange(0, total);
+                    Handle(packet);
+                }
+            }
+        }
+
+        static void Handle(byte[] packet)
+        {
+            byte cmd = packet[0];
+            byte[] payload = new byte[packet.Length - 4];
+            Array.Copy(packet, 3, payload, 0, payload.Length);
+            lock (_lock)
+            {
+                _reply = "no reply";
+                try { Answer(cmd, payload, Checksum(packet, packet.Length - 1) == packet[packet.Length - 1]); }
+                finally { Console.WriteLine("request {0} payload {1}: {2}", cmd, Hex(payload), _reply); }
+            }
+        }
+
+        // Call with _lock held.
+        static void Answer(byte cmd, byte[] payload, bool checksumOk)
+        {
+            if (!checksumOk)
+            {
+                Nack(cmd, ST_CHECKSUM_FAILED);
+                return;
+            }
+
+            switch (cmd)
+            {
+                case NO_OP: case HEARTBEAT: case BEGIN_COMMANDS: case END_COMMANDS: case BEEP:
+                case FACTORY_RESET: case POWER_DOWN: case SAVE_PROPERTIES: case LOAD_PROPERTIES:
+                case TURN_ON_BT: case TURN_OFF_BT: case ENABLE_CHANNEL: case SET_SCANNING:
+                    Send(cmd);
+                    break;
+
+                case GET_PROPERTY:
+                    {
+                        byte[] value;
+                        if (payload.Length != 2)
+                            Nack(cmd, ST_INVALID_VALUE, payload);
+                        else if (!_properties.TryGetValue(Word(payload), out value))
+                            Nack(cmd, ST_INVALID_PROPERTY, payload);
+                        else
+                            Send(cmd, Concat(payload, value));
+                    }
+                    break;
+
+                case SET_PROPERTY:
+                    if (payload.Length < 2)
+                        Nack(cmd, ST_INVALID_VALUE, payload);
+                    else
+                    {
+                        byte[] value = new byte[payload.Length - 2];
+                        Array.Copy(payload, 2, value, 0, value.Length);
+                        _properties[Word(payload)] = value;
+                        Send(cmd, payload[0], payload[1]);
+                    }
+                    break;
+
+                case GET_TAG_ID:
+                    if (_lastTag == null) Nack(cmd, ST_FAILED);
+                    else Send(cmd, TagPayload(_lastTag));
+                    break;
+
+                case GET_STATUS:
+                    Send(cmd, BATTERY, HW_MAJOR, HW_MINOR, FW_MAJOR, FW_MINOR, FW_BRANCH,
+                        (byte)(FW_BUILD >> 8), (byte)FW_BUILD);
+                    break;
+
+                case GET_BT_NAME:
+                    Send(cmd, Encoding.ASCII.GetBytes(_btName));
+                    break;
+
+                case SET_BT_NAME:
+                    _btName = Encoding.ASCII.GetString(payload);
+                    Send(cmd);
+                    break;
+
+                case SET_BT_PIN:
+                    _btPin = Encoding.ASCII.GetString(payload);
+                    Send(cmd);
+                    break;
+
+                case GET_ENTRY_COUNT:
+                    Send(cmd, (byte)(_entries.Count >> 8), (byte)_entries.Count);
+                    break;
+
+                case GET_ENTRY:
+                    {
+                        // one-based, as AlmeLixCoreApi.GetEntry documents it
+                        int index = payload.Length == 2 ? Word(payload) : 0;
+                        if (index < 1 || index > _entries.Count)
+                            Nack(cmd, ST_INVALID_INDEX, payload);
+                        else // the entry as GET_TAG_ID sends it, then one block-data byte (0)
+                            Send(cmd, Concat(TagPayload(_entries[index - 1]), new byte[] { 0 }));
+                    }
+                    break;
+
+                case CLEAR_ENTRIES:
+                    _entries.Clear();
+                    Send(cmd);
+                    break;
+
+                default:
+                    Nack(cmd, ST_NOT_IMPLEMENTED);
+                    break;
+            }
+        }
+
+        // ---------------------------------------------------------------- scans
+
+        static void ReadInput()
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0) continue;
+                byte[] tag = ParseHex(line);
+                if (tag == null)
+                {
+                    Console.Error.WriteLine("not a hex tag id: {0}", line);
+                    continue;
+                }
+                Array.Reverse(tag); // the packet carries the id least significant byte first
+                Entry entry = new Entry();
+                entry.Timestamp = Now();
+                entry.TagLsbFirst = tag;
+                lock (_lock)
+                {
+                    _lastTag = entry;
+                    _entries.Add(entry);
+                    bool sent = false;
+                    if (_client != null)
+                    {
+                        try
+                        {
+                            Write(Build(ASYNC_PACKET, new byte[0]));
+                            Write(Build(GET_TAG_ID, TagPayload(entry)));
+                            sent = true;
+                        }
+                        catch (IOException) { }
+                        catch (ObjectDisposedException) { }
+                    }
+                    Console.WriteLine("scan {0}{1}", line.ToUpperInvariant(), sent ? "" : " (no client)");
+                }
+            }
+        }
+
+        static byte[] ParseHex(string s)
+        {
+            if (s.Length % 2 != 0 || s.Length / 2 > 255) return null;
+            byte[] data = new byte[s.Length / 2];
+            for (int i = 0; i < data.Length; i++)
+            {
+                if (!byte.TryParse(s.Substring(2 * i, 2), NumberStyles.AllowHexSpecifier,
+                        CultureInfo.InvariantCulture, out data[i]))
+                    return null;
+            }
+            return data;
+        }
+
+        static byte[] Now()
+        {
+            DateTime t = DateTime.Now;
+            return new byte[] { (byte)(t.Year % 100), (byte)t.Month, (byte)t.Day,
+                (byte)t.Hour, (byte)t.Minute, (byte)t.Second };
+        }
+
+        // timestamp (6), tag length, tag id least significant byte first
+        static byte[] TagPayload(Entry e)
+        {
+            return Concat(e.Timestamp, new byte[] { (byte)e.TagLsbFirst.Length }, e.TagLsbFirst);
+        }
+
+        // ---------------------------------------------------------------- packets
+
+        // Call with _lock held.
+        static void Send(byte cmd, params byte[] payload)
+        {
+            if (cmd != NACK) _reply = payload.Length == 0 ? "ack" : "reply " + Hex(payload);
+            if (_client != null) Write(Build(cmd, payload));
+        }
+
+        // NACK: [31, size, failed command, status, info..., cs]. Call with _lock held.
+        static void Nack(byte failed, byte status, params byte[] info)
+        {
+            _reply = string.Format("nack status 0x{0:X2}", status);
+            Send(NACK, Concat(new byte[] { failed, status }, info));
+        }
+
+        static void Write(byte[] packet)
+        {
+            _client.Write(packet, 0, packet.Length);
+        }
+
+        static byte[] Build(byte cmd, byte[] payload)
+        {
+            byte[] packet = new byte[payload.Length + 4];
+            packet[0] = cmd;
+            packet[1] = (byte)(payload.Length >> 8);
+            packet[2] = (byte)payload.Length;
+            Array.Copy(payload, 0, packet, 3, payload.Length);
+            packet[packet.Length - 1] = Checksum(packet, packet.Length - 1);
+            return packet;
+        }
+
+        // Big-endian word at the payload start.
+        static ushort Word(byte[] payload)
+        {
+            return (ushort)((payload[0] << 8) | payload[1]);
+        }
+
+        static byte Checksum(byte[] data, int count)
+        {
+            byte x = 0;
+            for (int i = 0; i < count; i++) x ^= data[i];
+            return x;
+        }
+
+        static byte[] Concat(params byte[][] parts)
+        {
+            int length = 0;
+            foreach (byte[] p in parts) length += p.Length;
+            byte[] all = new byte[length];
+            int at = 0;
+            foreach (byte[] p in parts) { Array.Copy(p, 0, all, at, p.Length); at += p.Length; }
+            return all;
+        }
+
+        static string Hex(byte[] data)
+        {
+            return data.Length == 0 ? "-" : BitConverter.ToString(data).Replace("-", "");
+        }
+    }
+}

@@ -1317,13 +1317,14 @@ namespace AlmeLix.Communication
             OnOpening();
 
             _log.Debug("BluetoothSession: begining open...");
+            // IsOpening stays true until the native layer posts a connected, connect failed,
+            // disconnected or stack down message. It is set before the call, because that message
+            // may come from the library's own thread before the call returns.
+            IsOpening = true;
             int result = Native.CTXBT_BeginConnection(_driverHandle);
             if (result == Native.RC_SUCCESS)
             {
                 _log.Debug("BluetoothSession: opening...");
-                // IsOpening stays true until the native layer posts a connected, connect failed,
-                // disconnected or stack down message.
-                IsOpening = true;
                 return true;
             }
             else
@@ -1356,20 +1357,21 @@ namespace AlmeLix.Communication
             OnClosing();
 
             _log.Debug("BluetoothSession - begining close...");
+            // IsClosing is cleared only by a later connection message or by a stack down message,
+            // which may come before the call returns.
+            IsClosing = true;
             int result = Native.CTXBT_BeginDisconnection(_driverHandle);
             if (result == Native.RC_SUCCESS)
             {
                 _log.Debug("BluetoothSession - closing...");
-                // IsClosing is cleared only by a later connection message or by a stack down
-                // message.
-                IsClosing = true;
                 return true;
             }
             else
             {
                 _log.Warn("CTX_BeginDisconnection failed: {0}", result);
-                // A failed disconnect request leaves IsClosing unchanged. OnClosing has already
-                // been raised.
+                // No message follows a failed disconnect request. OnClosing has already been
+                // raised.
+                IsClosing = false;
                 return false;
             }
         }

@@ -57,36 +57,41 @@ namespace AlmeLix.Core
 				if (packet != null)
 				{
 					ProcessPacket(packet);
+					continue;
 				}
-				else if (IsWaitingForPacket())
+				int unusable = UnusableHeadSize();
+				if (unusable == 0)
 				{
+					// The rest of the packet at the head has not arrived yet.
 					break;
 				}
-				else if (_packetQueue.Recover() == 0)
+				if (_packetQueue.Recover() == 0)
 				{
-					// Not even Recover finds a packet to keep: the first byte goes.
-					_packetQueue.Pop(1);
+					// Not even Recover finds a packet to keep, so the head goes.
+					_packetQueue.Pop(unusable);
 				}
 			}
 		}
 
 		/// <summary>
-		/// True while the head of the queue can still be the start of a packet that has not fully
-		/// arrived.
+		/// How many bytes at the head can't be used when no packet could be popped: 1 for a byte
+		/// that begins no packet, the whole packet for one that arrived but is not valid (a bad
+		/// checksum, an unknown reply), and 0 while the head can still be a packet that is arriving.
 		/// </summary>
-		private bool IsWaitingForPacket()
+		private int UnusableHeadSize()
 		{
 			byte cmd, sizeHigh, sizeLow;
-			if (_packetQueue.Peek(0, out cmd) == false)
-				return true;
+			_packetQueue.Peek(0, out cmd);
 			if (AlmeLixCommand.IsValidCommand(cmd) == false)
-				return false;
+				return 1;
 			if (_packetQueue.Peek(1, out sizeHigh) == false || _packetQueue.Peek(2, out sizeLow) == false)
-				return true;
-			int payloadSize = AlmeLixPacket.MakeWord(sizeHigh, sizeLow);
-			if (payloadSize > AlmeLixPacket.MAX_PAYLOAD_SIZE)
-				return false;
-			return _packetQueue.Count < payloadSize + AlmeLixPacket.MIN_PACKET_SIZE;
+				return 0;
+			int packetSize = AlmeLixPacket.MakeWord(sizeHigh, sizeLow) + AlmeLixPacket.MIN_PACKET_SIZE;
+			if (packetSize > AlmeLixPacket.MAX_PACKET_SIZE)
+				return 1;
+			if (_packetQueue.Count < packetSize)
+				return 0;
+			return packetSize;
 		}
 
 		private void ProcessPacket(AlmeLixPacket packet)
@@ -129,13 +134,17 @@ namespace AlmeLix.Core
 			_commandQueue.RemoveItem(command);
 			command.Response = response;
 			_handlers.SynchronousResponseReceived(command);
-			_handlers.NotifySynchronousResponse(command, _propertyFactory);
-			// A command's own handler that is not registered is told as well.
+			// A command sent with a handler of its own that is not registered gives its reply to
+			// that handler instead of the registered ones.
 			IResponseHandler handler = command.Handler;
 			if (handler != null && _handlers.HasItem(handler) == false)
 			{
 				handler.ResponseReceived(command, response);
 				command.NotifyResponse(handler, _propertyFactory);
+			}
+			else
+			{
+				_handlers.NotifySynchronousResponse(command, _propertyFactory);
 			}
 		}
 	}

@@ -60,6 +60,18 @@ namespace AlmeLix.Tests
         }
 
         [Fact]
+        public void AutoConnectOpensTheLinkByItself()
+        {
+            bool opened = false;
+            Session.Opened += delegate { opened = true; };
+            Assert.True(Session.SetDevice(Search()));
+            Session.AutoConnect = true;
+            WaitFor(() => opened);
+            Session.AutoConnect = false;
+            Assert.True(Session.IsOpen);
+        }
+
+        [Fact]
         public void AReaderThatHangsUpClosesTheLink()
         {
             bool closed = false;

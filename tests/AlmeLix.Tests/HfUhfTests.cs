@@ -30,6 +30,15 @@ namespace AlmeLix.Tests
             hf.ReadBlocksEvent += (s, e) => readMany = e;
             hf.WriteBlockEvent += (s, e) => written = e;
             hf.WriteBlocksEvent += (s, e) => writtenMany = e;
+            GetTagInfoEventArgs info = null;
+            hf.GetTagInfoEvent += (s, e) => info = e;
+
+            hf.GetTagInfo(Tag);
+            Expect(24, 0, 5, 4, 0xD4, 0xC3, 0xB2, 0xA1, 29);
+            Reply(24, 0, 13, 26, 12, 13, 10, 30, 0, 4, 0xD4, 0xC3, 0xB2, 0xA1, 4, 28, 2);
+            WaitFor(() => info != null);
+            Assert.Equal(4, info.Response.BytesPerBlock);
+            Assert.Equal(28, info.Response.BlockCount);
 
             // The tag id goes out least significant byte first; the caller's tag keeps its order.
             hf.ReadBlock(Tag, 2);

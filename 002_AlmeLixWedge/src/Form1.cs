@@ -5,7 +5,6 @@ using System.Text;
 using AlmeLix.Core;
 using AlmeLix.Responses;
 using AlmeLix.Communication;
-using AlmeLix.LoggingUtils;
 using AlmeLix.Properties;
 
 
@@ -322,7 +321,7 @@ namespace AlmeLixWedge
                     ReadTagIdResponse response = e.Response;
                     RfidTag tag = response.RfidTag;
                     // The tag ID is taken in big-endian byte order before it is typed or copied.
-                    string tagString = tag.ToString(Endianness.BigEndian);
+                    string tagString = tag.ToString(Endianness.Msb);
                     HandleAsyncTagId(tagString);
                 }
             }

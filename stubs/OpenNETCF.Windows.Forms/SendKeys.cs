@@ -6,7 +6,16 @@ namespace OpenNETCF.Windows.Forms
     {
         public static void Send(string keys)
         {
-            System.Windows.Forms.SendKeys.Send(keys);
+            // Mono's text box takes a {TAB} ahead of the characters sent with it, so the keys go
+            // in pieces that each end at a {TAB}, and each piece is typed before the next is sent.
+            string[] pieces = keys.Split(new string[] { "{TAB}" }, System.StringSplitOptions.None);
+            for (int i = 0; i < pieces.Length; i++)
+            {
+                if (pieces[i].Length > 0)
+                    System.Windows.Forms.SendKeys.SendWait(pieces[i]);
+                if (i < pieces.Length - 1)
+                    System.Windows.Forms.SendKeys.SendWait("{TAB}");
+            }
         }
     }
 }

@@ -48,6 +48,12 @@ namespace AlmeLixWedge
 			{
 				components.Dispose();
 			}
+			if (disposing && (this._api != null))
+			{
+				// Form1 makes a new form once this one is closed; the old one stops listening.
+				this._api.ContinuousScanEnabledEvent -= new ContinuousScanEnabledEventHandler(_api_ContinuousScanEnabledEvent);
+				this._api.DuplicateEliminationEvent -= new DuplicateEliminationEventHandler(_api_DuplicateEliminationEvent);
+			}
 			base.Dispose(disposing);
 		}
 
@@ -119,10 +125,11 @@ namespace AlmeLixWedge
                 // seconds, rounded, so 2600 becomes 2.6 and then index 3. The index equals the
                 // seconds only because the items run "0" to "10" in order.
                 decimal dupElimDec = (decimal)(((e.Property as UShortProperty).Value) / 1000d);
-                // This is set before the programmatic change so the SelectedIndexChanged handler
-                // does not send the value back to the reader.
+                // This is set around the programmatic change so the SelectedIndexChanged handler
+                // does not send the value back to the reader; an unchanged index raises no event.
                 ignoreComboEvent = true;
                 this.cbDupElim.SelectedIndex = (int)Decimal.Round(dupElimDec,0);
+                ignoreComboEvent = false;
             }
         }
 
@@ -130,10 +137,11 @@ namespace AlmeLixWedge
         {
             if (e.Successful)
             {
-                // This is set before assigning Checked so the CheckStateChanged handler skips
-                // writing the value back to the reader.
+                // This is set around assigning Checked so the CheckStateChanged handler skips
+                // writing the value back to the reader; an unchanged value raises no event.
                 this.ignoreCheckedEvent = true;
                 this.cbConScanEnabled.Checked = (e.Property as AlmeLix.Properties.BooleanProperty).BooleanValue;
+                this.ignoreCheckedEvent = false;
             }
             if (this._api != null)
             {

@@ -39,6 +39,11 @@ namespace AlmeLixWedge
 			{
 				components.Dispose();
 			}
+			if (disposing && (this._api != null))
+			{
+				// Form1 makes a new form once this one is closed; the old one stops listening.
+				this._api.StatusEvent -= new StatusEventHandler(_api_StatusEvent);
+			}
 			base.Dispose(disposing);
 		}
 

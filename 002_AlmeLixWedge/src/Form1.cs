@@ -155,7 +155,7 @@ namespace AlmeLixWedge
                 {
                     _session.AutoConnect = false;
                 }
-                if (_session.IsOpening)
+                if (!_session.IsOpening)
                 {
                     bConnect.Enabled = true;
                 }
@@ -430,6 +430,10 @@ namespace AlmeLixWedge
             cbDevices.Enabled = true;
             pnlConnect.Enabled = true;
             bConnect.Text = "Connect";
+            if (rbConnectManual.Checked)
+            {
+                bConnect.Enabled = true;
+            }
         }
         private void _session_Closing(object sender, EventArgs e)
         {
@@ -460,7 +464,7 @@ namespace AlmeLixWedge
         #endregion
         private void mnuDeviceInfo_Click(object sender, EventArgs e)
         {
-            if (infoForm == null)
+            if (infoForm == null || infoForm.IsDisposed)
             {
                 infoForm = new DeviceInfoForm(_api);
             }
@@ -469,9 +473,9 @@ namespace AlmeLixWedge
 
         private void mnuContinuousScan_Click(object sender, EventArgs e)
         {
-            // The form and its Deactivate handler are created once and reused, so the handler is
-            // attached only one time.
-            if (conScanForm == null)
+            // The form and its Deactivate handler are created together and reused until the form is
+            // closed, so the handler is attached once per form.
+            if (conScanForm == null || conScanForm.IsDisposed)
             {
                 conScanForm = new ContinuousScanningForm(_api);
                 conScanForm.Deactivate += new EventHandler(conScanForm_Deactivate);
@@ -492,7 +496,7 @@ namespace AlmeLixWedge
         /// </summary>
         private void mnuAbout_Click(object sender, EventArgs e)
         {
-            if (aboutForm == null)
+            if (aboutForm == null || aboutForm.IsDisposed)
             {
                 aboutForm = new AboutForm();
             }

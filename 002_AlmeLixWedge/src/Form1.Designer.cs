@@ -180,7 +180,7 @@ namespace AlmeLixWedge
             this.bConnect.Enabled = false;
             this.bConnect.Location = new System.Drawing.Point(151, 27);
             this.bConnect.Name = "bConnect";
-            this.bConnect.Size = new System.Drawing.Size(75, 20);
+            this.bConnect.Size = new System.Drawing.Size(75, 25);
             this.bConnect.TabIndex = 8;
             this.bConnect.Text = "Connect";
             this.bConnect.Click += new System.EventHandler(this.bConnect_Click);

@@ -66,6 +66,14 @@ namespace AlmeLix.Tests
             Assert.True(Session.SetDevice(Search()));
             Assert.True(Session.Open());
             WaitFor(() => opened);
+            Accept();
+        }
+
+        /// <summary>
+        /// Accepts the link a session opened to the reader.
+        /// </summary>
+        protected void Accept()
+        {
             Assert.True(_accept.Wait(10000));
             _stream = _accept.Result.GetStream();
             _stream.ReadTimeout = 10000;
@@ -84,6 +92,14 @@ namespace AlmeLix.Tests
                 n += read;
             }
             Assert.Equal(BitConverter.ToString(request), BitConverter.ToString(got));
+        }
+
+        /// <summary>
+        /// The library ended the link.
+        /// </summary>
+        protected void ExpectHangUp()
+        {
+            Assert.Equal(0, _stream.Read(new byte[1], 0, 1));
         }
 
         protected void Reply(params byte[] bytes)

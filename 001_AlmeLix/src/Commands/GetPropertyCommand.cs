@@ -17,8 +17,6 @@ namespace AlmeLix.Commands
             _property = property;
         }
 
-        public PropertyIdentifier Property { get { return _property; } }
-
         /// <summary>
         /// The property a reply names: a property read, a set reply, or the id in a NACK's info.
         /// </summary>

@@ -20,8 +20,6 @@ namespace AlmeLix.Commands
             ComputePayloadSizeAndChecksum();
         }
 
-        public PropertyIdentifier Property { get { return _property; } }
-
         /// <summary>
         /// A reply answers this command only when it names the same property.
         /// </summary>

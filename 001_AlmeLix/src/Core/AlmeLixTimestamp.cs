@@ -8,7 +8,7 @@ namespace AlmeLix.Core
 	/// </summary>
 	public class AlmeLixTimestamp
 	{
-		public const int SIZE = 6;
+		private const int SIZE = 6;
 		private byte[] _data = new byte[SIZE];
 
 		public AlmeLixTimestamp(DateTime time)
@@ -47,11 +47,6 @@ namespace AlmeLix.Core
 		public DateTime ToDateTime()
 		{
 			return new DateTime(2000 + _data[0], _data[1], _data[2], _data[3], _data[4], _data[5]);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("{0:00}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", _data[0], _data[1], _data[2], _data[3], _data[4], _data[5]);
 		}
 	}
 }

@@ -7,17 +7,15 @@ namespace OpenNETCF.Win32
     public sealed class RegistryKey
     {
         private readonly Microsoft.Win32.RegistryKey _key;
-        private readonly string _name;
 
         public RegistryKey(uint handle, string name, bool readOnly, bool isRoot)
-            : this(RootOf(handle), name)
+            : this(RootOf(handle))
         {
         }
 
-        private RegistryKey(Microsoft.Win32.RegistryKey key, string name)
+        private RegistryKey(Microsoft.Win32.RegistryKey key)
         {
             _key = key;
-            _name = name;
         }
 
         private static Microsoft.Win32.RegistryKey RootOf(uint handle)
@@ -31,15 +29,13 @@ namespace OpenNETCF.Win32
             }
         }
 
-        public string Name { get { return _name; } }
-
         /// <summary>
         /// Returns null when the subkey does not exist.
         /// </summary>
         public RegistryKey OpenSubKey(string name)
         {
             Microsoft.Win32.RegistryKey key = _key.OpenSubKey(name);
-            return key == null ? null : new RegistryKey(key, _name + "\\" + name);
+            return key == null ? null : new RegistryKey(key);
         }
 
         public string[] GetSubKeyNames()

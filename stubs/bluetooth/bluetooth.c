@@ -573,20 +573,6 @@ int CTXBT_SetRemoteDevice(int handle, const unsigned char *addr, int size)
 	return rc;
 }
 
-int CTXBT_GetRemoteDevice(int handle, unsigned char *addr, int max)
-{
-	struct session *s;
-	int rc = RC_FAILED;
-
-	pthread_mutex_lock(&mu);
-	if ((s = get(handle)) && s->has_remote && addr && max >= ADDR_LEN) {
-		memcpy(addr, s->remote, ADDR_LEN);
-		rc = RC_SUCCESS;
-	}
-	pthread_mutex_unlock(&mu);
-	return rc;
-}
-
 int CTXBT_Bond(int handle, const uint16_t *pin, int len)
 {
 	struct session *s;

@@ -18,6 +18,10 @@ namespace AlmeLix.Tests
     public abstract class LinkTest : IDisposable
     {
         public const string Address = "00:11:22:33:44:55";
+        /// <summary>
+        /// The reader's GET_TAG_ID reply for tag A1B2C3D4, read on 2026-12-13 at 10:30:00.
+        /// </summary>
+        protected static readonly byte[] TagReply = { 1, 0, 11, 26, 12, 13, 10, 30, 0, 4, 0xD4, 0xC3, 0xB2, 0xA1, 0x05 };
         private readonly TcpListener _listener;
         private readonly Task<TcpClient> _accept;
         private NetworkStream _stream;

@@ -14,7 +14,6 @@ namespace AlmeLix.Tests
     /// </summary>
     public class WedgeTests : LinkTest
     {
-        private static readonly byte[] TagReply = { 1, 0, 11, 26, 12, 13, 10, 30, 0, 4, 0xD4, 0xC3, 0xB2, 0xA1, 0x05 };
         private Form1 _form;
 
         public WedgeTests()

@@ -7,6 +7,7 @@
  * the setting ALMELIX_BT_DEVICES, read when a search starts and when a
  * connection begins: entries split by ';', each
  *     name=AA:BB:CC:DD:EE:FF@host:port
+ * An entry that can't be read so makes a search fail.
  *
  * The same source is built under both file names; each exports everything.
  * Message numbers come from a table that starts with the eight strings of
@@ -15,8 +16,8 @@
  * Every event reaches the managed side through the callback given to
  * CTXBT_SetPostMessageCallback, called from a thread of this library:
  *     cb(hwnd of the handle, message number, wParam, lParam = 0)
- * Discovered: wParam the device index. Search Completed: wParam RC_SUCCESS or
- * RC_SEARCH_CANCELLED. Established and Dropped: wParam 0. Failed: wParam
+ * Discovered: wParam the device index. Search Completed: wParam RC_SUCCESS,
+ * RC_SEARCH_FAILED or RC_SEARCH_CANCELLED. Established and Dropped: wParam 0. Failed: wParam
  * PORT_EV_CONNECT_ERR.
  *
  * Build: gcc -shared -fPIC -O2 -pthread -o AlmeLix.Bt.CE.dll bluetooth.c
@@ -47,6 +48,7 @@
 #define RC_NOT_BONDED              -6
 #define RC_ALREADY_SEARCHING       -7
 #define RC_SEARCH_CANCELLED        -8
+#define RC_SEARCH_FAILED           -9
 #define RC_ALREADY_CONNECTED      -10
 #define RC_NOT_CONNECTED          -11
 #define RC_BAD_ADDRESS            -12
@@ -192,7 +194,8 @@ static void get_text(char *dst, int max, const uint16_t *src, int len)
 	dst[n] = 0;
 }
 
-/* Reads ALMELIX_BT_DEVICES into d; returns the number of entries. */
+/* Reads ALMELIX_BT_DEVICES into d; returns the number of entries, or -1 for one
+ * that can't be read. */
 static int read_devices(struct device *d, int max)
 {
 	const char *env = getenv("ALMELIX_BT_DEVICES");
@@ -205,13 +208,17 @@ static int read_devices(struct device *d, int max)
 		eq = strrchr(entry, '=');
 		at = eq ? strchr(eq, '@') : NULL;
 		colon = at ? strrchr(at, ':') : NULL;
-		if (!colon)
-			continue;
+		if (!colon) {
+			n = -1;
+			break;
+		}
 		*at = 0;
 		if (sscanf(eq + 1, "%hhx:%hhx:%hhx:%hhx:%hhx:%hhx%n", &d[n].addr[0], &d[n].addr[1],
 		           &d[n].addr[2], &d[n].addr[3], &d[n].addr[4], &d[n].addr[5], &used) != 6
-		    || eq[1 + used] != 0)
-			continue;
+		    || eq[1 + used] != 0) {
+			n = -1;
+			break;
+		}
 		*eq = 0;
 		*colon = 0;
 		snprintf(d[n].name, sizeof d[n].name, "%s", entry);
@@ -481,8 +488,8 @@ static void *search_thread(void *arg)
 			return NULL;
 		}
 		hwnd = s->hwnd;
-		if (s->cancel || i == s->nfound) {
-			rc = s->cancel ? RC_SEARCH_CANCELLED : RC_SUCCESS;
+		if (s->cancel || i == s->nfound || s->nfound < 0) {
+			rc = s->cancel ? RC_SEARCH_CANCELLED : s->nfound < 0 ? RC_SEARCH_FAILED : RC_SUCCESS;
 			s->searching = 0;
 			pthread_mutex_unlock(&mu);
 			post(hwnd, MSG_SEARCH_COMPLETED, rc);

@@ -3,8 +3,14 @@
 //
 // Usage: mono AlmeLixReader.exe HOST:PORT
 // A hex tag id typed on standard input (most significant byte first, e.g. E0040100A1B2C3D4) is a
-// scan: it becomes the last scanned tag, is kept as an entry, and is sent to the connected client
-// as the async marker followed by a GET_TAG_ID reply.
+// scan: it becomes the tag in the field, is kept as an entry, and is sent to the connected client
+// as the async marker followed by a GET_TAG_ID reply. A line "button" sends a button press.
+//
+// Each tag scanned keeps its memory while the stand-in runs: 28 HF blocks of 4 bytes, all zero at
+// first, which GET_TAG_INFO and the block commands name by tag id; and the EPC banks (reserved:
+// kill and access password; EPC: the tag's id from word 2; TID; user), which the EPC commands read
+// and write on the tag in the field. Writing the EPC bank from word 2 changes the tag's id. KILL
+// with the stored kill password takes the tag out of the field until it is scanned again.
 //
 // Packet: [0] command id, [1..2] payload size big-endian, payload, last byte the XOR of every byte
 // before it.
@@ -23,15 +29,18 @@ namespace AlmeLixReader
     {
         // Command ids (CommandIdentifier.cs).
         const byte NO_OP = 0, GET_TAG_ID = 1, BEEP = 3, SET_PROPERTY = 8, GET_PROPERTY = 9,
-            SAVE_PROPERTIES = 16, LOAD_PROPERTIES = 17, NACK = 31, GET_STATUS = 35, SET_SCANNING = 50,
+            SAVE_PROPERTIES = 16, LOAD_PROPERTIES = 17, READ_BLOCK = 18, READ_BLOCKS = 19,
+            WRITE_BLOCK = 21, WRITE_BLOCKS = 22, GET_TAG_INFO = 24, NACK = 31, GET_STATUS = 35,
+            SET_SCANNING = 50, WRITE_UHF = 54, READ_UHF = 55, LOCK_UHF = 56, SET_KILL_PWD = 57, KILL = 58,
             SET_BT_PIN = 64, SET_BT_NAME = 66, GET_BT_NAME = 67, GET_ENTRY_COUNT = 96, GET_ENTRY = 97,
             CLEAR_ENTRIES = 98, ASYNC_PACKET = 112, FACTORY_RESET = 116, BEGIN_COMMANDS = 128,
             END_COMMANDS = 136, POWER_DOWN = 145, TURN_OFF_BT = 146, TURN_ON_BT = 147,
-            HEARTBEAT = 150, ENABLE_CHANNEL = 151;
+            HEARTBEAT = 150, ENABLE_CHANNEL = 151, BUTTON = 255;
 
         // Status codes (CommandStatus.cs).
-        const byte ST_FAILED = 0x01, ST_NOT_IMPLEMENTED = 0x03, ST_CHECKSUM_FAILED = 0x07,
-            ST_INVALID_PROPERTY = 0x51, ST_INVALID_VALUE = 0x52, ST_INVALID_INDEX = 0x53;
+        const byte ST_FAILED = 0x01, ST_NOT_IMPLEMENTED = 0x03, ST_NOT_PERMITTED = 0x06,
+            ST_CHECKSUM_FAILED = 0x07, ST_INVALID_PROPERTY = 0x51, ST_INVALID_VALUE = 0x52,
+            ST_INVALID_INDEX = 0x53, ST_TAG_BLOCK_COUNT_EXCEEDED = 0x54;
 
         // Property ids (PropertyIdentifier in AlmeLix.cs).
         const ushort PROP_VERSION_INFO = 0x17, PROP_BOOTLOADER_VERSION = 0x18;
@@ -44,10 +53,38 @@ namespace AlmeLixReader
         const byte BL_MAJOR = 1, BL_MINOR = 0, BL_BRANCH = 0;
         const ushort BL_BUILD = 3;
 
+        // A tag's memory.
+        const byte BYTES_PER_BLOCK = 4, BLOCK_COUNT = 28;
+        const int RESERVED_BANK = 0, EPC_BANK = 1, EPC_ID_AT = 4; // the id from word 2, MSB first
+        static readonly int[] BankSizes = { 8, 0, 8, 64 };       // the EPC bank is sized to the id
+
+        class Tag
+        {
+            public readonly int IdLength;
+            public readonly byte[] Blocks = new byte[BYTES_PER_BLOCK * BLOCK_COUNT];
+            public readonly byte[][] Banks = new byte[BankSizes.Length][];
+
+            public Tag(byte[] idMsbFirst)
+            {
+                IdLength = idMsbFirst.Length;
+                for (int b = 0; b < Banks.Length; b++) Banks[b] = new byte[BankSizes[b]];
+                Banks[EPC_BANK] = new byte[EPC_ID_AT + (IdLength + 1) / 2 * 2];
+                Array.Copy(idMsbFirst, 0, Banks[EPC_BANK], EPC_ID_AT, IdLength);
+            }
+
+            // The id as the packets carry it, least significant byte first.
+            public byte[] IdLsbFirst()
+            {
+                byte[] id = Slice(Banks[EPC_BANK], EPC_ID_AT, IdLength);
+                Array.Reverse(id);
+                return id;
+            }
+        }
+
         class Entry
         {
             public byte[] Timestamp; // 6 bytes: year within century, month, day, hour, minute, second
-            public byte[] TagLsbFirst;
+            public Tag Tag;
         }
 
         static readonly object _lock = new object();
@@ -56,7 +93,8 @@ namespace AlmeLixReader
         static string _btPin = "0000";
         static readonly Dictionary<ushort, byte[]> _properties = new Dictionary<ushort, byte[]>();
         static readonly List<Entry> _entries = new List<Entry>();
-        static Entry _lastTag;
+        static readonly List<Tag> _tags = new List<Tag>();
+        static Entry _lastTag;                       // the last scan, while its tag is in the field
         static string _reply;                        // what the current request was answered with
 
         static int Main(string[] args)
@@ -245,10 +283,118 @@ namespace AlmeLixReader
                     Send(cmd);
                     break;
 
+                case GET_TAG_INFO: case READ_BLOCK: case READ_BLOCKS: case WRITE_BLOCK: case WRITE_BLOCKS:
+                    AnswerBlocks(cmd, payload);
+                    break;
+
+                case READ_UHF: case WRITE_UHF: case LOCK_UHF: case SET_KILL_PWD: case KILL:
+                    AnswerEpc(cmd, payload, _lastTag == null ? null : _lastTag.Tag);
+                    break;
+
                 default:
                     Nack(cmd, ST_NOT_IMPLEMENTED);
                     break;
             }
+        }
+
+        // ---------------------------------------------------------------- tag memory
+
+        // Payload: tag id length, tag id least significant byte first, then but for GET_TAG_INFO the
+        // block index, the block count (READ_BLOCKS, WRITE_BLOCKS) and the data (writes). The reply:
+        // timestamp, tag id length, tag id, then bytes per block and block count (GET_TAG_INFO), or
+        // block index, block count (several blocks) and the blocks read or written.
+        // Call with _lock held.
+        static void AnswerBlocks(byte cmd, byte[] payload)
+        {
+            bool several = cmd == READ_BLOCKS || cmd == WRITE_BLOCKS;
+            bool write = cmd == WRITE_BLOCK || cmd == WRITE_BLOCKS;
+            int at = payload.Length == 0 ? 1 : 1 + payload[0];
+            int head = cmd == GET_TAG_INFO ? 0 : several ? 2 : 1;
+            if (payload.Length < at + head)
+            {
+                Nack(cmd, ST_INVALID_VALUE);
+                return;
+            }
+            byte[] id = Slice(payload, 1, payload[0]);
+            Tag tag = FindTag(id);
+            if (tag == null)
+            {
+                Nack(cmd, ST_FAILED);
+                return;
+            }
+            byte[] reply = Concat(Now(), new byte[] { (byte)id.Length }, id);
+            if (cmd == GET_TAG_INFO)
+            {
+                Send(cmd, Concat(reply, new byte[] { BYTES_PER_BLOCK, BLOCK_COUNT }));
+                return;
+            }
+            int index = payload[at], count = several ? payload[at + 1] : 1;
+            int start = index * BYTES_PER_BLOCK, size = count * BYTES_PER_BLOCK;
+            if (index >= BLOCK_COUNT)
+                Nack(cmd, ST_INVALID_INDEX);
+            else if (index + count > BLOCK_COUNT)
+                Nack(cmd, ST_TAG_BLOCK_COUNT_EXCEEDED);
+            else if (count == 0 || (write && payload.Length - at - head != size))
+                Nack(cmd, ST_INVALID_VALUE);
+            else
+            {
+                if (write) Array.Copy(payload, at + head, tag.Blocks, start, size);
+                Send(cmd, Concat(reply, Slice(payload, at, head), Slice(tag.Blocks, start, size)));
+            }
+        }
+
+        // READ_UHF payload: bank, word address, word count; WRITE_UHF the same, then the words.
+        // SET_KILL_PWD and KILL: the 4-byte kill password. Call with _lock held.
+        static void AnswerEpc(byte cmd, byte[] payload, Tag tag)
+        {
+            if (tag == null)
+                Nack(cmd, ST_FAILED);
+            else if (cmd == LOCK_UHF)
+                Send(cmd);
+            else if (cmd == SET_KILL_PWD || cmd == KILL)
+            {
+                byte[] reserved = tag.Banks[RESERVED_BANK];
+                if (payload.Length != 4)
+                    Nack(cmd, ST_INVALID_VALUE);
+                else if (cmd == SET_KILL_PWD)
+                {
+                    Array.Copy(payload, 0, reserved, 0, 4);
+                    Send(cmd);
+                }
+                else if (Hex(payload) != Hex(Slice(reserved, 0, 4)))
+                    Nack(cmd, ST_NOT_PERMITTED);
+                else
+                {
+                    _lastTag = null; // out of the field
+                    Send(cmd);
+                }
+            }
+            else if (payload.Length < 3 || payload[0] >= tag.Banks.Length)
+                Nack(cmd, ST_INVALID_VALUE);
+            else
+            {
+                byte[] bank = tag.Banks[payload[0]];
+                int start = payload[1] * 2, size = payload[2] * 2;
+                if (start + size > bank.Length)
+                    Nack(cmd, ST_INVALID_INDEX);
+                else if (cmd == READ_UHF)
+                    Send(cmd, Slice(bank, start, size));
+                else if (payload.Length - 3 < size)
+                    Nack(cmd, ST_INVALID_VALUE);
+                else
+                {
+                    Array.Copy(payload, 3, bank, start, size);
+                    Send(cmd);
+                }
+            }
+        }
+
+        // The tag of that id (least significant byte first), or null if none was scanned.
+        static Tag FindTag(byte[] idLsbFirst)
+        {
+            foreach (Tag tag in _tags)
+                if (Hex(tag.IdLsbFirst()) == Hex(idLsbFirst)) return tag;
+            return null;
         }
 
         // ---------------------------------------------------------------- scans
@@ -260,32 +406,29 @@ namespace AlmeLixReader
             {
                 line = line.Trim();
                 if (line.Length == 0) continue;
-                byte[] tag = ParseHex(line);
-                if (tag == null)
+                if (line == "button")
+                {
+                    lock (_lock)
+                        Console.WriteLine("button{0}", Push(Build(BUTTON, new byte[0])) ? "" : " (no client)");
+                    continue;
+                }
+                byte[] id = ParseHex(line);
+                if (id == null)
                 {
                     Console.Error.WriteLine("not a hex tag id: {0}", line);
                     continue;
                 }
-                Array.Reverse(tag); // the packet carries the id least significant byte first
-                Entry entry = new Entry();
-                entry.Timestamp = Now();
-                entry.TagLsbFirst = tag;
+                byte[] idLsbFirst = (byte[])id.Clone();
+                Array.Reverse(idLsbFirst);
                 lock (_lock)
                 {
+                    Entry entry = new Entry();
+                    entry.Timestamp = Now();
+                    entry.Tag = FindTag(idLsbFirst);
+                    if (entry.Tag == null) _tags.Add(entry.Tag = new Tag(id));
                     _lastTag = entry;
                     _entries.Add(entry);
-                    bool sent = false;
-                    if (_client != null)
-                    {
-                        try
-                        {
-                            Write(Build(ASYNC_PACKET, new byte[0]));
-                            Write(Build(GET_TAG_ID, TagPayload(entry)));
-                            sent = true;
-                        }
-                        catch (IOException) { }
-                        catch (ObjectDisposedException) { }
-                    }
+                    bool sent = Push(Build(ASYNC_PACKET, new byte[0]), Build(GET_TAG_ID, TagPayload(entry)));
                     Console.WriteLine("scan {0}{1}", line.ToUpperInvariant(), sent ? "" : " (no client)");
                 }
             }
@@ -314,7 +457,22 @@ namespace AlmeLixReader
         // timestamp (6), tag length, tag id least significant byte first
         static byte[] TagPayload(Entry e)
         {
-            return Concat(e.Timestamp, new byte[] { (byte)e.TagLsbFirst.Length }, e.TagLsbFirst);
+            return Concat(e.Timestamp, new byte[] { (byte)e.Tag.IdLength }, e.Tag.IdLsbFirst());
+        }
+
+        // Sends packets the reader makes on its own; false when no client takes them.
+        // Call with _lock held.
+        static bool Push(params byte[][] packets)
+        {
+            if (_client == null) return false;
+            try
+            {
+                foreach (byte[] packet in packets) Write(packet);
+                return true;
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+            return false;
         }
 
         // ---------------------------------------------------------------- packets
@@ -360,6 +518,13 @@ namespace AlmeLixReader
             byte x = 0;
             for (int i = 0; i < count; i++) x ^= data[i];
             return x;
+        }
+
+        static byte[] Slice(byte[] data, int at, int count)
+        {
+            byte[] part = new byte[count];
+            Array.Copy(data, at, part, 0, count);
+            return part;
         }
 
         static byte[] Concat(params byte[][] parts)

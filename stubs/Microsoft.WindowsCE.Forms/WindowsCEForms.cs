@@ -15,7 +15,7 @@ namespace Microsoft.WindowsCE.Forms
         public IntPtr LParam;
     }
 
-    public class MessageWindow : IDisposable
+    public class MessageWindow
     {
         private static int _lastHandle = 0;
         private readonly IntPtr _hwnd = new IntPtr(Interlocked.Increment(ref _lastHandle));
@@ -23,10 +23,6 @@ namespace Microsoft.WindowsCE.Forms
         public IntPtr Hwnd { get { return _hwnd; } }
 
         protected virtual void WndProc(ref Message m)
-        {
-        }
-
-        public void Dispose()
         {
         }
     }
@@ -41,7 +37,6 @@ namespace Microsoft.WindowsCE.Forms
         public bool Enabled
         {
             get { return false; }
-            set { }
         }
 
         public Rectangle VisibleDesktop

@@ -422,12 +422,6 @@ int CTXBT_IsStackUp(int handle)
 	return locked(&initialized) ? RC_SUCCESS : RC_STACK_DOWN;
 }
 
-int CTXBT_GetStackName(int handle, uint16_t *sb, int max)
-{
-	(void)handle;
-	return put_text(sb, max, "TCP stand-in");
-}
-
 int CTXBT_GetStackVersion(int handle, uint16_t *sb, int max)
 {
 	(void)handle;

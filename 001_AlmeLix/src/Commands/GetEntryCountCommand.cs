@@ -12,8 +12,8 @@ namespace AlmeLix.Commands
         }
 
         /// <summary>
-        /// A NACK goes to the Failed callback and a GetEntryCountResponse to the Response callback; any other reply
-        /// is not handled.
+        /// A NACK goes to the Failed callback and a GetEntryCountResponse to the Response callback;
+        /// any other reply is not handled.
         /// </summary>
         internal override bool NotifyResponse(IResponseHandler handler, PropertyFactory factory)
         {

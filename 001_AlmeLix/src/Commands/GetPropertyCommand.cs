@@ -5,7 +5,8 @@ using AlmeLix.Responses;
 namespace AlmeLix.Commands
 {
     /// <summary>
-    /// GET_PROPERTY: [9, 0, 2, idHi, idLo, cs]. The reply is the property class registered for the id.
+    /// GET_PROPERTY: [9, 0, 2, idHi, idLo, cs]. The reply is the property class registered for the
+    /// id.
     /// </summary>
     internal class GetPropertyCommand : AlmeLixCommand
     {

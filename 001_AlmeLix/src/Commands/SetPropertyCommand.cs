@@ -5,7 +5,8 @@ using AlmeLix.Responses;
 namespace AlmeLix.Commands
 {
     /// <summary>
-    /// SET_PROPERTY: [8, size, idHi, idLo, value..., cs]; the reader answers [8, 0, 2, idHi, idLo, cs].
+    /// SET_PROPERTY: [8, size, idHi, idLo, value..., cs]; the reader answers [8, 0, 2, idHi, idLo,
+    /// cs].
     /// </summary>
     internal class SetPropertyCommand : AlmeLixCommand
     {

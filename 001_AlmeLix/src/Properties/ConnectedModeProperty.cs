@@ -4,6 +4,10 @@ using AlmeLix.Responses;
 
 namespace AlmeLix.Properties
 {
+	/// <summary>
+	/// Exposes the reader's connected-mode setting as a typed enum over the underlying byte
+	/// value.
+	/// </summary>
 	public class ConnectedModeProperty : ByteProperty
 	{
 		public ConnectedModeProperty()

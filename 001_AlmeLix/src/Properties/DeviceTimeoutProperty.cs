@@ -4,6 +4,9 @@ using AlmeLix.Responses;
 
 namespace AlmeLix.Properties
 {
+	/// <summary>
+	/// Byte-valued property whose get and set replies go to the device timeout handler methods.
+	/// </summary>
 	public class DeviceTimeoutProperty : ByteProperty
 	{
 		public DeviceTimeoutProperty()

@@ -4,6 +4,9 @@ using AlmeLix.Responses;
 
 namespace AlmeLix.Properties
 {
+	/// <summary>
+	/// Encapsulates the "Hold to Scan" property.
+	/// </summary>
 	public class HoldToScanEnabledProperty : BooleanProperty
 	{
 		public HoldToScanEnabledProperty()

@@ -409,7 +409,10 @@ namespace AlmeLixReader
                 if (line == "button")
                 {
                     lock (_lock)
-                        Console.WriteLine("button{0}", Push(Build(BUTTON, new byte[0])) ? "" : " (no client)");
+                    {
+                        bool pressed = Push(Build(BUTTON, new byte[0]));
+                        Console.WriteLine("button{0}", pressed ? "" : " (no client)");
+                    }
                     continue;
                 }
                 byte[] id = ParseHex(line);

@@ -7,7 +7,7 @@
  * the setting ALMELIX_BT_DEVICES, read when a search starts and when a
  * connection begins: entries split by ';', each
  *     name=AA:BB:CC:DD:EE:FF@host:port
- * An entry that can't be read so makes a search fail.
+ * An entry that can't be read that way makes a search fail.
  *
  * The same source is built under both file names; each exports everything.
  * Message numbers come from a table that starts with the eight strings of
@@ -17,8 +17,8 @@
  * CTXBT_SetPostMessageCallback, called from a thread of this library:
  *     cb(hwnd of the handle, message number, wParam, lParam = 0)
  * Discovered: wParam the device index. Search Completed: wParam RC_SUCCESS,
- * RC_SEARCH_FAILED or RC_SEARCH_CANCELLED. Established and Dropped: wParam 0. Failed: wParam
- * PORT_EV_CONNECT_ERR.
+ * RC_SEARCH_FAILED or RC_SEARCH_CANCELLED. Established and Dropped: wParam 0.
+ * Failed: wParam PORT_EV_CONNECT_ERR.
  *
  * Build: gcc -shared -fPIC -O2 -pthread -o AlmeLix.Bt.CE.dll bluetooth.c
  */
@@ -208,13 +208,11 @@ static int read_devices(struct device *d, int max)
 		eq = strrchr(entry, '=');
 		at = eq ? strchr(eq, '@') : NULL;
 		colon = at ? strrchr(at, ':') : NULL;
-		if (!colon) {
-			n = -1;
-			break;
-		}
-		*at = 0;
-		if (sscanf(eq + 1, "%hhx:%hhx:%hhx:%hhx:%hhx:%hhx%n", &d[n].addr[0], &d[n].addr[1],
-		           &d[n].addr[2], &d[n].addr[3], &d[n].addr[4], &d[n].addr[5], &used) != 6
+		if (colon)
+			*at = 0;
+		if (!colon
+		    || sscanf(eq + 1, "%hhx:%hhx:%hhx:%hhx:%hhx:%hhx%n", &d[n].addr[0], &d[n].addr[1],
+		              &d[n].addr[2], &d[n].addr[3], &d[n].addr[4], &d[n].addr[5], &used) != 6
 		    || eq[1 + used] != 0) {
 			n = -1;
 			break;
@@ -482,7 +480,7 @@ static void *search_thread(void *arg)
 			return NULL;
 		}
 		hwnd = s->hwnd;
-		if (s->cancel || i == s->nfound || s->nfound < 0) {
+		if (s->cancel || i >= s->nfound) {
 			rc = s->cancel ? RC_SEARCH_CANCELLED : s->nfound < 0 ? RC_SEARCH_FAILED : RC_SUCCESS;
 			s->searching = 0;
 			pthread_mutex_unlock(&mu);

@@ -322,7 +322,7 @@ namespace AlmeLixReader
                 Nack(cmd, ST_FAILED);
                 return;
             }
-            byte[] reply = Concat(Now(), new byte[] { (byte)id.Length }, id);
+            byte[] reply = TagPayload(Now(), tag);
             if (cmd == GET_TAG_INFO)
             {
                 Send(cmd, Concat(reply, new byte[] { BYTES_PER_BLOCK, BLOCK_COUNT }));
@@ -460,7 +460,12 @@ namespace AlmeLixReader
         // timestamp (6), tag length, tag id least significant byte first
         static byte[] TagPayload(Entry e)
         {
-            return Concat(e.Timestamp, new byte[] { (byte)e.Tag.IdLength }, e.Tag.IdLsbFirst());
+            return TagPayload(e.Timestamp, e.Tag);
+        }
+
+        static byte[] TagPayload(byte[] timestamp, Tag tag)
+        {
+            return Concat(timestamp, new byte[] { (byte)tag.IdLength }, tag.IdLsbFirst());
         }
 
         // Sends packets the reader makes on its own; false when no client takes them.

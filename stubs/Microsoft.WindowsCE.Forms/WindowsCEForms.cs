@@ -15,7 +15,7 @@ namespace Microsoft.WindowsCE.Forms
         public IntPtr LParam;
     }
 
-    public class MessageWindow
+    public class MessageWindow : IDisposable
     {
         private static int _lastHandle = 0;
         private readonly IntPtr _hwnd = new IntPtr(Interlocked.Increment(ref _lastHandle));
@@ -23,6 +23,13 @@ namespace Microsoft.WindowsCE.Forms
         public IntPtr Hwnd { get { return _hwnd; } }
 
         protected virtual void WndProc(ref Message m)
+        {
+        }
+
+        /// <summary>
+        /// There is no window behind it to destroy.
+        /// </summary>
+        public void Dispose()
         {
         }
     }

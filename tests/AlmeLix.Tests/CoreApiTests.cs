@@ -255,6 +255,20 @@ namespace AlmeLix.Tests
             WaitFor(() => heartBeats == 1);
             AlmeLixCoreApi.Sleep(100);
             Assert.Equal(1, heartBeats);
+
+            // A full-size reply spoilt on the way, its last part read with fifty NoOp replies: every
+            // zero starts a packet, and the queue recovers from more than 256 of them.
+            byte[] spoilt = new byte[200], rest = new byte[256];
+            spoilt[0] = 19;
+            spoilt[2] = 252;
+            rest[55] = 1;
+            Reply(spoilt);
+            AlmeLixCoreApi.Sleep(100);
+            Reply(rest);
+            Api.NoOp();
+            Expect(0, 0, 0, 0);
+            Reply(0, 0, 0, 0);
+            WaitFor(() => noOps == 2);
         }
     }
 }

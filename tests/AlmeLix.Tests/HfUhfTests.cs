@@ -40,6 +40,18 @@ namespace AlmeLix.Tests
             Assert.Equal(4, info.Response.BytesPerBlock);
             Assert.Equal(28, info.Response.BlockCount);
 
+            // A reply too short for its tag id, or for the two fields after it, is marked invalid.
+            foreach (byte[] shortReply in new[] { new byte[] { 24, 0, 2, 1, 2, 25 },
+                new byte[] { 24, 0, 11, 26, 12, 13, 10, 30, 0, 4, 0xD4, 0xC3, 0xB2, 0xA1, 28 } })
+            {
+                info = null;
+                hf.GetTagInfo(Tag);
+                Expect(24, 0, 5, 4, 0xD4, 0xC3, 0xB2, 0xA1, 29);
+                Reply(shortReply);
+                WaitFor(() => info != null);
+                Assert.Equal(CommandStatus.InvalidPacket, info.Response.Status);
+            }
+
             // The tag id goes out least significant byte first; the caller's tag keeps its order.
             hf.ReadBlock(Tag, 2);
             Expect(18, 0, 6, 4, 0xD4, 0xC3, 0xB2, 0xA1, 2, 22);
@@ -108,6 +120,9 @@ namespace AlmeLix.Tests
             Assert.Equal(2, index.Property.Value);
             Assert.Equal(3, count.Property.Value);
             Assert.Equal("01020304", data.Property.BlockData.ToString());
+
+            // Block data given as a CByteArray counts its bytes as a byte[] does.
+            Assert.Equal(10, data.Property.GetPacketSize(new CByteArray(new byte[] { 1, 2, 3, 4 })));
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace AlmeLix.Tests
         /// </summary>
         protected static readonly byte[] TagReply = { 1, 0, 11, 26, 12, 13, 10, 30, 0, 4, 0xD4, 0xC3, 0xB2, 0xA1, 0x05 };
         private readonly TcpListener _listener;
-        private readonly Task<TcpClient> _accept;
+        private Task<TcpClient> _accept;
         private NetworkStream _stream;
         protected readonly BluetoothSession Session;
 
@@ -81,6 +81,15 @@ namespace AlmeLix.Tests
             Assert.True(_accept.Wait(10000));
             _stream = _accept.Result.GetStream();
             _stream.ReadTimeout = 10000;
+        }
+
+        /// <summary>
+        /// Accepts the next link the session opens, after the first one was closed.
+        /// </summary>
+        protected void AcceptAgain()
+        {
+            _accept = _listener.AcceptTcpClientAsync();
+            Accept();
         }
 
         /// <summary>

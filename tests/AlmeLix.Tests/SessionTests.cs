@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using AlmeLix.Communication;
 using AlmeLix.Core;
 using AlmeLix.Utilities;
 using Xunit;
@@ -57,6 +59,26 @@ namespace AlmeLix.Tests
             Assert.False(Session.IsOpen);
             Assert.False(Session.IsClosing);
             Assert.Equal(new[] { "Opening", "Closing", "Closed" }, events);
+
+            // Closed and opened again while the reader thread still hands on bytes, it receives.
+            Assert.True(Session.Open());
+            WaitFor(() => Session.IsOpen);
+            AcceptAgain();
+            AlmeLixCoreApi api = new AlmeLixCoreApi(Session);
+            int noOps = 0;
+            api.NoOpEvent += (s, e) => noOps++;
+            Reply(0, 0, 0, 0);
+            Thread.Sleep(200);
+            Assert.True(Session.Close());
+            for (int i = 0; i < 100 && Session.IsClosing; i++)
+                Thread.Sleep(10);
+            Assert.True(Session.Open());
+            WaitFor(() => Session.IsOpen);
+            AcceptAgain();
+            api.NoOp();
+            Expect(0, 0, 0, 0);
+            Reply(0, 0, 0, 0);
+            WaitFor(() => noOps == 1);
         }
 
         [Fact]
@@ -64,11 +86,28 @@ namespace AlmeLix.Tests
         {
             bool opened = false;
             Session.Opened += delegate { opened = true; };
-            Assert.True(Session.SetDevice(Search()));
+            Device device = Search();
+            Assert.True(Session.SetDevice(device));
             Session.AutoConnect = true;
             WaitFor(() => opened);
-            Session.AutoConnect = false;
             Assert.True(Session.IsOpen);
+
+            // Turned off and on again at once, it still opens a link the reader dropped.
+            Session.AutoConnect = false;
+            Session.AutoConnect = true;
+            Accept();
+            HangUp();
+            opened = false;
+            WaitFor(() => opened);
+
+            // Disposed, it opens no link for a session made after it, which has its handle.
+            Session.Dispose();
+            using (BluetoothSession next = new BluetoothSession())
+            {
+                Assert.True(next.SetDevice(device));
+                AlmeLixCoreApi.Sleep(300);
+                Assert.False(next.IsOpen);
+            }
         }
 
         [Fact]
@@ -132,6 +171,11 @@ namespace AlmeLix.Tests
             Assert.Equal("Reader", device.Name);
             Assert.Equal(Address, Device.FromBluetoothAddress(device.Address));
             File.Delete(file);
+
+            // Addresses that differ only in case name one device, in a set as well.
+            Device upper = new Device("Reader", "00:11:22:33:44:AA");
+            Assert.Equal(upper, new Device("Reader", "00:11:22:33:44:aa"));
+            Assert.Contains(new Device("Reader", "00:11:22:33:44:aa"), new HashSet<Device> { upper });
         }
 
         private class ListLogger : ILogger

@@ -882,7 +882,12 @@ namespace AlmeLix.Communication
         #region Construction/Destruction
         public BluetoothSession() : base()
         {
-            Initialize();
+            if (!Initialize())
+            {
+                // Nothing stays behind a session that could not be made.
+                Dispose();
+                throw new System.Exception("Bluetooth library initialization failed.");
+            }
         }
 
         private bool Initialize()
@@ -901,14 +906,17 @@ namespace AlmeLix.Communication
                 // arrives through that window or through the post callback.
                 _driverHandle = Native.CTXBT_RequestHandle(WindowHandle);
                 // -16 is the library's failure value for a handle request. Construction fails here
-                // rather than leaving a session whose calls all pass an invalid handle.
+                // rather than leaving a session whose calls all pass an invalid handle; Dispose
+                // cleans up the library unless another session still uses it.
                 if (_driverHandle == Native.INVALID_BT_HANDLE)
+                {
+                    Dispose();
                     throw new System.Exception("No available handle.");
+                }
                 return true;
             }
 
-            // A failed library initialization is not thrown. The session is built with the handle
-            // left at INVALID_BT_HANDLE, and every later native call receives that value.
+            // A failed library initialization fails the construction too.
             return false;
         }
 
@@ -1180,6 +1188,9 @@ namespace AlmeLix.Communication
         {
             if (!_isDisposed)
             {
+                // Auto connect stops first, so it never opens the released handle, which a later
+                // session may be given.
+                StopAutoConnect();
                 // The handle is released before the handle count is read, so this session no
                 // longer counts itself as a user of the library.
                 Native.CTXBT_ReleaseHandle(_driverHandle);
@@ -1203,6 +1214,7 @@ namespace AlmeLix.Communication
                     Logging.Instance.Debug("Skipping Bluetooth library cleanup. Bluetooth library still in use");
                 }
 
+                _messageHandler.Dispose();
                 // This flag is set whether cleanup ran or was skipped, so a second Dispose never
                 // releases the handle twice. base.Dispose still runs on every call.
                 _isDisposed = true;
@@ -1216,12 +1228,11 @@ namespace AlmeLix.Communication
                 
         private void StartAutoConnect()
         {
-            // Only one auto connect thread is started. A second request while one is running only
-            // resets the stop flag when no thread exists.
+            // Only one auto connect thread is started. The stop flag is reset in any case, so a
+            // thread that was told to stop but is still running goes on.
+            _stopAutoConnect = false;
             if (_autoConnectThread == null)
             {
-                _stopAutoConnect = false;
-
                 _autoConnectThread = new System.Threading.Thread(AutoConnectProc);
                 _autoConnectThread.Name = "BluetoothDriver.Autoconnect";
                 _autoConnectThread.IsBackground = true;

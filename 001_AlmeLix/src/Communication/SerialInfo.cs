@@ -62,9 +62,9 @@ namespace AlmeLix.Communication
                     RegistryKey r2 = devKey.OpenSubKey(subkey);
                     if (r2 != null)
                     {
-                        // Name starts empty and is filled in below; the address is the subkey's
-                        // Port value.
-                        Device device = new Device("", r2.GetValue("Port").ToString(), DeviceType.Serial);
+                        // Name starts as the fallback and is filled in below; the address is the
+                        // subkey's Port value.
+                        Device device = new Device("Serial Port", r2.GetValue("Port").ToString(), DeviceType.Serial);
                         StringBuilder sb = new StringBuilder();
                         sb.Append(SerialInfo.baseKey_MS2);
                         sb.Append(@"\");
@@ -82,6 +82,7 @@ namespace AlmeLix.Communication
                                 if (r4 != null)
                                 {
                                     device.Name = r4.GetValue("name").ToString();
+                                    r4.Close();
                                 }
                                 else
                                 {
@@ -89,14 +90,17 @@ namespace AlmeLix.Communication
                                 }
                                 break;
                             }
+                            r3.Close();
                         }
                         else
                         {
                             device.Name = "Serial Port";
                         }
                         devices.Add(device);
+                        r2.Close();
                     }
                 }
+                devKey.Close();
             }
         }
 
@@ -118,6 +122,7 @@ namespace AlmeLix.Communication
                     object oPrefix = r.GetValue("Prefix");
                     object oFriendlyName = r.GetValue("FriendlyName");
                     object oIndex = r.GetValue("Index");
+                    r.Close();
 
                     // Missing values get defaults so the checks below run without null tests; -1
                     // fails the range check.
@@ -147,6 +152,7 @@ namespace AlmeLix.Communication
                     }
                 }
             }
+            drivers.Close();
         }
     }
 }

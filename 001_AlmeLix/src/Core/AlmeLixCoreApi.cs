@@ -618,11 +618,9 @@ namespace AlmeLix.Core
 		/// </summary>
 		/// <param name="index">Index to start retrieving entries (one-based)</param>
 		public SendStatus GetEntry(ushort index, IResponseHandler handler) {
-			// An index of zero is passed through to the device unchanged; no lower bound is
-			// checked here.
 			SendStatus status = null;
 			// Check for a valid index
-			if (index < 0) {
+			if (index < 1) {
 				status = new SendStatus(CommandIdentifier.GET_ENTRY, false);
 				status.Message = "CI_GET_ENTRY failed. Index must be greater than zero";
 				return status;

@@ -44,8 +44,8 @@ namespace AlmeLix.Core
                 // at once with nothing.
                 AlmeLixCoreApi.Sleep(1);
             }
-            // Cleared only once the loop has left, so StartRx refuses a new thread until this one
-            // has really finished.
+            // Cleared only once the loop has left, so StartRx starts no second thread while this
+            // one may still go on.
             _RX = null;
         }
 
@@ -61,16 +61,15 @@ namespace AlmeLix.Core
 
         /// <summary>
         /// Returns false if a reader thread still exists, including one that was told to stop but
-        /// has not yet left its loop.
+        /// has not yet left its loop; that one is told to go on.
         /// </summary>
         private bool StartRx()
         {
+            // Set before Start so the new thread does not see false and leave the loop at once.
+            _rxRunning = true;
             if (_RX == null)
             {
                 _RX = new Thread(new ThreadStart(Rx));
-                // Set before Start so the new thread does not see false and leave the loop at
-                // once.
-                _rxRunning = true;
                 _RX.Start();
                 return true;
             }
@@ -288,9 +287,11 @@ namespace AlmeLix.Core
 
         protected void Invoke(Delegate method, params object[] args)
         {
-            if (_invoker != null)
+            // The field is read once: Dispose may clear it while the reader thread is here.
+            AlmeLixInvoker invoker = _invoker;
+            if (invoker != null)
             {
-                _invoker.Invoke(method, args);
+                invoker.Invoke(method, args);
             }
         }
 

@@ -232,7 +232,11 @@ namespace AlmeLix.Core
         {
             if (_AddressStr == null)
                 return 0;
-            return _AddressStr.GetHashCode();
+            // Devices that Equals matches hash alike: a Bluetooth address by its bytes, any other
+            // address ignoring case.
+            if (this.DeviceType == DeviceType.Bluetooth && Address != null)
+                return FromBluetoothAddress(Address).GetHashCode();
+            return _AddressStr.ToUpper().GetHashCode();
         }
 
         public static int GetCommPort(Device device)

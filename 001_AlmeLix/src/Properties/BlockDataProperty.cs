@@ -81,15 +81,14 @@ namespace AlmeLix.Properties
 
             if (array != null)
             {
-                // A CByteArray counts only the fixed 6 bytes here, not its data length.
-                valSize = 5 + 1; // header(1) + property (2) + checksum (2) + length (1)
+                valSize = array.Length;
             }
             else if (data != null)
             {
                 valSize = data.Length;
             }
-            // The fixed 6 is added on top of valSize, so a byte[] of 4 gives 10 and a CByteArray
-            // gives 12.
+            // header (1) + size (2) + property (2) + checksum (1) on top of the data, so 4 bytes
+            // of data give 10.
             return 6 + valSize;
         }
 

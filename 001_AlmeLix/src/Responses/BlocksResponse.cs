@@ -15,8 +15,9 @@ namespace AlmeLix.Responses
 		internal override bool Initialize (AlmeLixPacket packet, bool async)
 		{
 			// The base class measures the data length with the overridden BlockDataOffset, so it
-			// already skips the count byte.
-			base.Initialize(packet, async);
+			// already skips the count byte; with no data after it there is no block to give.
+			if (!base.Initialize(packet, async))
+				return false;
 			
 			if (packet == null || packet.Header == 31)
 				return false;

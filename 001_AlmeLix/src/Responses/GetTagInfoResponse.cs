@@ -32,13 +32,18 @@ namespace AlmeLix.Responses
 		#endregion
 
 		/// <summary>
-		/// Returns false for a null packet or header 31; the fields are then left at zero.
+		/// Returns false for a null packet, header 31 or a reply too short for its fields; the
+		/// fields are then left at zero.
 		/// </summary>
 		internal override bool Initialize(AlmeLixPacket packet, bool async)
 		{
-			base.Initialize(packet, async);
-			if(packet != null && packet.Header != 31)
+			if(base.Initialize(packet, async) && packet.Header != 31)
 			{
+				if (packet.PayloadSize < 9 + TagIdLength)
+				{
+					Status = CommandStatus.InvalidPacket;
+					return false;
+				}
                 // The offsets follow the variable-length tag id; with an 8-byte id, bytes per
                 // block sits at payload index 15 and block count at 16.
                 _bytesPerBlock = packet[packet.PayloadIndex + 7 + TagIdLength];

@@ -71,8 +71,8 @@ namespace AlmeLix.Utilities
 
 		public string ToStringReversed()
 		{
-			// Returns null for a single-byte buffer as well as a null one.
-			if (_data == null || _data.Length == 1)
+			// Returns null for a null buffer.
+			if (_data == null)
 				return null;
 
 			byte[] copy = new byte[_data.Length];

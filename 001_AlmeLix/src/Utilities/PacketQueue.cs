@@ -143,10 +143,9 @@ namespace AlmeLix.Utilities
 
             // find all valid packets in the data stream
 
-            int[] offsets = new int[256];
-            // There are 256 slots, so a buffer holding more than 256 valid packet starts would
-            // overflow these arrays.
-            AlmeLixPacket[] packets = new AlmeLixPacket[256];
+            // A slot for each byte, as any byte may start a valid packet.
+            int[] offsets = new int[count];
+            AlmeLixPacket[] packets = new AlmeLixPacket[count];
             int validPackets = 0;
 
             for (int i = 0; i < count; i++)

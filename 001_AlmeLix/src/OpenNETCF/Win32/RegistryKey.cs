@@ -50,5 +50,10 @@ namespace OpenNETCF.Win32
         {
             return _key.GetValue(name);
         }
+
+        public void Close()
+        {
+            _key.Close();
+        }
     }
 }

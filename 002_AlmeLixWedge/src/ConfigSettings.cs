@@ -96,14 +96,19 @@ namespace AlmeLixWedge
 				{
 					fs = File.OpenText(fileName);
 					serializer = new XmlSerializer(typeof(ConfigSettings));
-					// If the cast yields null, a default instance is used instead. Exceptions from
-					// opening or deserializing reach the caller after the stream is closed.
+					// If the cast yields null, a default instance is used instead, as it is for a file
+					// that is not whole settings. Exceptions from opening reach the caller after the
+					// stream is closed.
 					instance = serializer.Deserialize(fs) as ConfigSettings;
 					
 					if (instance == null)
 					{
 						instance = new ConfigSettings();
 					}
+				}
+				catch (InvalidOperationException)
+				{
+					instance = new ConfigSettings();
 				}
 				finally
 				{

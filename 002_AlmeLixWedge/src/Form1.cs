@@ -155,7 +155,7 @@ namespace AlmeLixWedge
                 {
                     _session.AutoConnect = false;
                 }
-                if (!_session.IsOpening)
+                if (_session != null && !_session.IsOpening)
                 {
                     bConnect.Enabled = true;
                 }
@@ -216,7 +216,7 @@ namespace AlmeLixWedge
         private bool SetDevice()
         {
             Device device = SelectedAlmeLixDevice;
-            if (device == null)
+            if (device == null || _session == null)
             {
                 return false;
             }

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using AlmeLix.Communication;
 using AlmeLix.Core;
 using AlmeLixWedge;
 using Xunit;
@@ -114,6 +116,37 @@ namespace AlmeLix.Tests
             Get<RadioButton>("rbConnectAuto").Checked = true;
             WaitFor(() => connect.Text == "Connected");
             Get<RadioButton>("rbConnectManual").Checked = true;
+        }
+
+        [Fact]
+        public void WithNoBluetoothSessionModeAndReaderCanStillBeChosen()
+        {
+            WedgeSearch();
+            Get<ComboBox>("cbDevices").SelectedIndex = 1;
+            _form.Close();
+            // Every handle is taken, so the window at the next start gets no session.
+            List<BluetoothSession> taken = new List<BluetoothSession>();
+            try
+            {
+                while (true)
+                    taken.Add(new BluetoothSession());
+            }
+            catch (Exception)
+            {
+            }
+            try
+            {
+                Start();
+                Get<RadioButton>("rbConnectAuto").Checked = true;
+                Get<RadioButton>("rbConnectManual").Checked = true;
+                Get<ComboBox>("cbDevices").SelectedIndex = 1;
+                Assert.False(Get<Button>("bConnect").Enabled);
+            }
+            finally
+            {
+                foreach (BluetoothSession session in taken)
+                    session.Dispose();
+            }
         }
 
         [Fact]

@@ -234,8 +234,9 @@ namespace AlmeLix.Core
                 return 0;
             // Devices that Equals matches hash alike: a Bluetooth address by its bytes, any other
             // address ignoring case.
-            if (this.DeviceType == DeviceType.Bluetooth && Address != null)
-                return FromBluetoothAddress(Address).GetHashCode();
+            byte[] address = this.DeviceType == DeviceType.Bluetooth ? Address : null;
+            if (address != null)
+                return FromBluetoothAddress(address).GetHashCode();
             return _AddressStr.ToUpper().GetHashCode();
         }
 

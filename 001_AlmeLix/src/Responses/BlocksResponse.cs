@@ -15,16 +15,9 @@ namespace AlmeLix.Responses
 		internal override bool Initialize (AlmeLixPacket packet, bool async)
 		{
 			// The base class measures the data length with the overridden BlockDataOffset, so it
-			// already skips the count byte; with no data after it there is no block to give.
+			// already skips the count byte. It decodes a block only from a reply that is no NACK
+			// and has data after the count, so the count byte is there to read.
 			if (!base.Initialize(packet, async))
-				return false;
-			
-			if (packet == null || packet.Header == 31)
-				return false;
-
-			int payloadSize = packet.PayloadSize;
-			
-			if (payloadSize < 9)
 				return false;
 			
 			int blockCountIndex = packet.PayloadIndex + 8 + TagIdLength;

@@ -37,7 +37,7 @@ namespace AlmeLix.Responses
 		/// </summary>
 		internal override bool Initialize(AlmeLixPacket packet, bool async)
 		{
-			if(base.Initialize(packet, async) && packet.Header != 31)
+			if(base.Initialize(packet, async))
 			{
 				if (packet.PayloadSize < 9 + TagIdLength)
 				{

@@ -26,7 +26,7 @@ namespace AlmeLix.Core
 		/// decode.
 		/// </summary>
 		private PacketQueue _receiveBuffer;
-		private IDataHandlerCollection _dataHandlers;
+		private DataHandlerCollection _dataHandlers;
 		private ResponseHandlerCollection _responseHandlers;
 		private PropertyFactory _propertyFactory;
 		private ResponseFactory _responseFactory;
@@ -289,7 +289,7 @@ namespace AlmeLix.Core
 				return false;
 			}
 			if (_dataHandlers == null) {
-				_dataHandlers = new IDataHandlerCollection();
+				_dataHandlers = new DataHandlerCollection();
 			}
 			// Saves every data handler currently on the session, including the processor, into
 			// _dataHandlers before clearing the session, so Enable can attach them again.

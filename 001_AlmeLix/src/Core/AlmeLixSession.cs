@@ -19,7 +19,7 @@ namespace AlmeLix.Core
 
         private bool _rxRunning = false;
         private bool _autoConnect = false;
-        IDataHandlerCollection _dataHandlers = null;
+        DataHandlerCollection _dataHandlers = null;
         AlmeLixInvoker _invoker = null;
         Thread _RX = null;
         byte[] _buffer = new byte[256];
@@ -433,7 +433,7 @@ namespace AlmeLix.Core
         public AlmeLixSession()
         {
             _invoker = new AlmeLixInvoker();
-            _dataHandlers = new IDataHandlerCollection();
+            _dataHandlers = new DataHandlerCollection();
         }
 
         #endregion

@@ -5,7 +5,7 @@ namespace AlmeLix.Collections
 	/// <summary>
 	/// Handler list with the null and duplicate rules of GenericObjectCollection.
 	/// </summary>
-	internal class IDataHandlerCollection : GenericObjectCollection<IDataHandler>
+	internal class DataHandlerCollection : GenericObjectCollection<IDataHandler>
 	{
 	}
 }

@@ -42,9 +42,9 @@ namespace AlmeLix
 			return true;
 		}
 
-		public bool AddResponseMap(int commandIdentifier, Type classInfo)
+		public bool AddResponseMap(int commandIdentifier, Type responseType)
 		{
-			if(classInfo == null)
+			if(responseType == null)
 			{
 				return false;
 			}
@@ -52,7 +52,7 @@ namespace AlmeLix
 			{
 				return false;
 			}
-			_responseMap.Add(commandIdentifier, new CommandIdentifierClassInfo(commandIdentifier, classInfo));
+			_responseMap.Add(commandIdentifier, new CommandIdentifierClassInfo(commandIdentifier, responseType));
 			return true;
 		}
 

@@ -43,16 +43,13 @@ namespace AlmeLix.Commands
                 }
             }
 
-            for (int i = 0; i < CommandIdentifierValues.Length; i++)
+            foreach (object o in CommandIdentifierValues)
             {
-                foreach (object o in CommandIdentifierValues)
-                {
-                    // Converting to int makes the comparison independent of the enum's underlying
-                    // type. Members above 255 can never match a byte header.
-                    int checkCmd = Convert.ToInt32(o);
-                    if (checkCmd == header)
-                        return true;
-                }
+                // Converting to int makes the comparison independent of the enum's underlying
+                // type. Members above 255 can never match a byte header.
+                int checkCmd = Convert.ToInt32(o);
+                if (checkCmd == header)
+                    return true;
             }
             return false;
         }
@@ -127,8 +124,7 @@ namespace AlmeLix.Commands
             NackResponse nack = response as NackResponse;
             if (nack != null)
             {
-                CommandIdentifier failCmd = nack.FailedCommand;
-                return (failCmd == cmd);
+                return nack.FailedCommand == cmd;
             }
             return cmd == respCmd;
         }

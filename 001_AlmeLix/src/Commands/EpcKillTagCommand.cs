@@ -21,8 +21,8 @@ namespace AlmeLix.Commands
             {
                 return false;
             }
-            IUhfResponseHandler handler2 = handler as IUhfResponseHandler;
-            if (handler2 == null)
+            IUhfResponseHandler uhfHandler = handler as IUhfResponseHandler;
+            if (uhfHandler == null)
             {
                 return false;
             }
@@ -31,13 +31,13 @@ namespace AlmeLix.Commands
 
             if (nack != null)
             {
-                handler2.EpcKillTagFailed(this, nack);
+                uhfHandler.EpcKillTagFailed(this, nack);
             }
             else
             {
                 // If the reply is not an EpcKillResponse, the cast gives null and the handler gets
                 // null.
-                handler2.EpcKillTagResponse(this, Response as EpcKillResponse);
+                uhfHandler.EpcKillTagResponse(this, Response as EpcKillResponse);
             }
             return true;
         }

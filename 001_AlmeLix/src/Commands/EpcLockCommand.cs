@@ -11,7 +11,7 @@ namespace AlmeLix.Commands
         /// </summary>
         public static byte[] GetLockBytes(uint lockBits)
         {
-            byte[] data = new byte[sizeof (int)];
+            byte[] data = new byte[sizeof(uint)];
             data[0] = (byte)(lockBits >> 24);
             data[1] = (byte)(lockBits >> 16);
             data[2] = (byte)(lockBits >> 8);

@@ -42,8 +42,8 @@ namespace AlmeLix.Commands
 
             // Only UHF handlers have the read callbacks, so other handlers leave the reply
             // unhandled.
-            IUhfResponseHandler handler2 = handler as IUhfResponseHandler;
-            if (handler2 == null)
+            IUhfResponseHandler uhfHandler = handler as IUhfResponseHandler;
+            if (uhfHandler == null)
             {
                 return false;
             }
@@ -53,11 +53,11 @@ namespace AlmeLix.Commands
 
             if (nack != null)
             {
-                handler2.EpcReadTagFailed(this, nack);
+                uhfHandler.EpcReadTagFailed(this, nack);
             }
             else if (readTag != null)
             {
-                handler2.EpcReadTagResponse(this, readTag);
+                uhfHandler.EpcReadTagResponse(this, readTag);
             }
             else
             {

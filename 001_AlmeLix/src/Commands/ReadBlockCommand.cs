@@ -13,11 +13,11 @@ namespace AlmeLix.Commands
 			base(CommandIdentifier.READ_BLOCK, 6 + tagId.Length)
 		{
 			// Tag IDs longer than 255 bytes would not fit the one-byte length field.
-			byte dataLen = (byte)tagId.Length;
+			byte tagIdLen = (byte)tagId.Length;
 			
-			this[PayloadIndex] = dataLen;
-			Array.Copy (tagId, 0, Data, PayloadIndex + 1, dataLen);
-			this[PayloadIndex + 1 + dataLen] = blockIndex; // Block index
+			this[PayloadIndex] = tagIdLen;
+			Array.Copy (tagId, 0, Data, PayloadIndex + 1, tagIdLen);
+			this[PayloadIndex + 1 + tagIdLen] = blockIndex; // Block index
 			
 			// Must run after every payload byte is written so the checksum covers them.
 			ComputePayloadSizeAndChecksum();

@@ -59,23 +59,18 @@ namespace AlmeLix.Properties
 			if (nackInfo == null || nackInfo.Length < 2)
 				return PropertyIdentifier.Undefined;
 
-			ushort wVal = AlmeLixPacket.MakeWord (nackInfo.Data, 0);
-			PropertyIdentifier property = (PropertyIdentifier)wVal;
-
-			return property;
+			return (PropertyIdentifier)AlmeLixPacket.MakeWord (nackInfo.Data, 0);
 		}
 
 		internal override bool Initialize (AlmeLixPacket packet, bool async)
 		{
 			// The base result is ignored, and a null packet throws on the next line.
-			bool bRet = base.Initialize(packet, async);
+			base.Initialize(packet, async);
 			
-			int payloadSize = packet.PayloadSize;
-			if (payloadSize < 2)
+			if (packet.PayloadSize < 2)
 				return false;
 			// The property ID is the word at data index 4.
-			ushort prop = AlmeLixPacket.MakeWord (packet.Data, 4);
-			_property = (PropertyIdentifier)prop;
+			_property = (PropertyIdentifier)AlmeLixPacket.MakeWord (packet.Data, 4);
 
 			return true;
 		}

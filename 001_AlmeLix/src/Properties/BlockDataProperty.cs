@@ -42,8 +42,8 @@ namespace AlmeLix.Properties
         /// </summary>
         internal override bool Initialize(AlmeLixPacket packet, bool async)
         {
-            // A packet with header 0x1F is rejected before its payload is read.
-            if (packet == null || packet.Header == 0x1F)
+            // A packet with a NACK header is rejected before its payload is read.
+            if (packet == null || packet.Header == (byte)CommandIdentifier.NACK)
             {
                 return false;
             }
@@ -119,8 +119,7 @@ namespace AlmeLix.Properties
                 return null;
             }
 
-            SetPropertyCommand cmd = new SetPropertyCommand(Property, data);
-            return cmd;
+            return new SetPropertyCommand(Property, data);
         }
         /// <summary>
         /// <see cref="AlmeLixProperty.NotifySynchronousGetResponse">AlmeLixProperty.NotifySynchronousGetResponse</see>
@@ -129,24 +128,24 @@ namespace AlmeLix.Properties
         {
             NackResponse nack = response as NackResponse;
             BlockDataProperty readValue = response as BlockDataProperty;
-            IHfResponseHandler handler2 = handler as IHfResponseHandler;
+            IHfResponseHandler hfHandler = handler as IHfResponseHandler;
 
             // The callbacks exist only on IHfResponseHandler, so any other handler counts as not
             // handled.
-            if (handler2 == null)
+            if (hfHandler == null)
             {
                 return false;
             }
 
             if (nack != null)
             {
-                handler2.GetBlockDataFailed(command, nack);
+                hfHandler.GetBlockDataFailed(command, nack);
             }
             else if (readValue != null)
             {
                 // A successful get reply is the parsed property itself, not a separate response
                 // object.
-                handler2.GetBlockDataResponse(command, readValue);
+                hfHandler.GetBlockDataResponse(command, readValue);
             }
             else
             {
@@ -163,20 +162,20 @@ namespace AlmeLix.Properties
             // A set succeeds with a SetPropertyResponse, not with the property.
             NackResponse nack = response as NackResponse;
             SetPropertyResponse success = response as SetPropertyResponse;
-            IHfResponseHandler handler2 = handler as IHfResponseHandler;
+            IHfResponseHandler hfHandler = handler as IHfResponseHandler;
 
-            if (handler2 == null)
+            if (hfHandler == null)
             {
                 return false;
             }
 
             if (nack != null)
             {
-                handler2.SetBlockDataFailed(command, nack);
+                hfHandler.SetBlockDataFailed(command, nack);
             }
             else if (success != null)
             {
-                handler2.SetBlockDataResponse(command, success);
+                hfHandler.SetBlockDataResponse(command, success);
             }
             else
             {

@@ -26,8 +26,7 @@ namespace AlmeLix.Properties
 		{
 			get
 			{
-				byte intVal = Value;
-				return System.Convert.ToBoolean(intVal);
+				return System.Convert.ToBoolean(Value);
 			}
 		}
 
@@ -41,11 +40,9 @@ namespace AlmeLix.Properties
 		{
 			bool boolVal = Convert.ToBoolean (args);
 			// Always sends 0 or 1.
-			byte intVal = System.Convert.ToByte (boolVal);
+			byte byteVal = System.Convert.ToByte (boolVal);
 			
-			SetPropertyCommand cmd = new SetPropertyCommand (Property, new byte[] {intVal});
-			
-			return cmd;
+			return new SetPropertyCommand (Property, new byte[] {byteVal});
 		}
 	}
 }

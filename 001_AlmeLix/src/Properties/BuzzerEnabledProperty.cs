@@ -29,14 +29,14 @@ namespace AlmeLix.Properties
         internal override bool NotifySynchronousGetResponse(AlmeLixCommand command, AlmeLixResponse response, IResponseHandler handler)
         {
             NackResponse nackResponse = response as NackResponse;
-            BuzzerEnabledProperty self = response as BuzzerEnabledProperty;
+            BuzzerEnabledProperty property = response as BuzzerEnabledProperty;
             if (nackResponse != null)
             {
                 handler.GetBuzzerEnabledFailed(command, nackResponse);
             }
-            else if (self != null)
+            else if (property != null)
             {
-                handler.GetBuzzerEnabledResponse(command, self);
+                handler.GetBuzzerEnabledResponse(command, property);
             }
             else
             {

@@ -37,7 +37,7 @@ namespace AlmeLix.Properties
 		/// </summary>
 		internal override bool Initialize (AlmeLixPacket packet, bool async)
 		{
-			if (packet == null || packet.Header == 31)
+			if (packet == null || packet.Header == (byte)CommandIdentifier.NACK)
 				return false;
 			
 			if (packet.PayloadSize < 3)
@@ -60,9 +60,7 @@ namespace AlmeLix.Properties
 			int intVal = Convert.ToInt32 (args);
 			byte byteVal = (byte)intVal;
 
-			SetPropertyCommand cmd = new SetPropertyCommand (Property, new byte[] {byteVal});
-
-			return cmd;
+			return new SetPropertyCommand (Property, new byte[] {byteVal});
 		}
 	}
 }

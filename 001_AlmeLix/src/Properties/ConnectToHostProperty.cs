@@ -23,14 +23,14 @@ namespace AlmeLix.Properties
         internal override bool NotifySynchronousGetResponse(AlmeLixCommand command, AlmeLixResponse response, IResponseHandler handler)
         {
             NackResponse nackrsp = response as NackResponse;
-            ConnectToHostProperty rspBuffer = response as ConnectToHostProperty;
+            ConnectToHostProperty property = response as ConnectToHostProperty;
             if (nackrsp != null)
             {
                 handler.GetConnectToHostFailed(command, nackrsp);
             }
-            else if (rspBuffer != null)
+            else if (property != null)
             {
-                handler.GetConnectToHostResponse(command, rspBuffer);
+                handler.GetConnectToHostResponse(command, property);
             }
             else
             {
@@ -46,14 +46,14 @@ namespace AlmeLix.Properties
         internal override bool NotifySynchronousSetResponse(AlmeLixCommand command, AlmeLixResponse response, IResponseHandler handler)
         {
             NackResponse nackrsp = response as NackResponse;
-            SetPropertyResponse rspBuffer = response as SetPropertyResponse;
+            SetPropertyResponse property = response as SetPropertyResponse;
             if (nackrsp != null)
             {
                 handler.SetConnectToHostFailed(command, nackrsp);
             }
-            else if (rspBuffer != null)
+            else if (property != null)
             {
-                handler.SetConnectToHostResponse(command, rspBuffer);
+                handler.SetConnectToHostResponse(command, property);
             }
             else
             {

@@ -23,14 +23,14 @@ namespace AlmeLix.Properties
         internal override bool NotifySynchronousGetResponse(AlmeLixCommand command, AlmeLixResponse response, IResponseHandler handler)
         {
             NackResponse nackrsp = response as NackResponse;
-            DuplicateEliminationProperty rspBuffer = response as DuplicateEliminationProperty;
+            DuplicateEliminationProperty property = response as DuplicateEliminationProperty;
             if (nackrsp != null)
             {
                 handler.GetDuplicateEliminationFailed(command, nackrsp);
             }
-            else if (rspBuffer != null)
+            else if (property != null)
             {
-                handler.GetDuplicateEliminationResponse(command, rspBuffer);
+                handler.GetDuplicateEliminationResponse(command, property);
             }
             else
             {
@@ -46,14 +46,14 @@ namespace AlmeLix.Properties
         internal override bool NotifySynchronousSetResponse(AlmeLixCommand command, AlmeLixResponse response, IResponseHandler handler)
         {
             NackResponse nackrsp = response as NackResponse;
-            SetPropertyResponse rspBuffer = response as SetPropertyResponse;
+            SetPropertyResponse property = response as SetPropertyResponse;
             if (nackrsp != null)
             {
                 handler.SetDuplicateEliminationFailed(command, nackrsp);
             }
-            else if (rspBuffer != null)
+            else if (property != null)
             {
-                handler.SetDuplicateEliminationResponse(command, rspBuffer);
+                handler.SetDuplicateEliminationResponse(command, property);
             }
             else
             {

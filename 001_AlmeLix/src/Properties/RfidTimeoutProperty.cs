@@ -26,14 +26,14 @@ namespace AlmeLix.Properties
         internal override bool NotifySynchronousGetResponse(AlmeLixCommand command, AlmeLixResponse response, IResponseHandler handler)
         {
             NackResponse nackrsp = response as NackResponse;
-            RfidTimeoutProperty rspBuffer = response as RfidTimeoutProperty;
+            RfidTimeoutProperty property = response as RfidTimeoutProperty;
             if (nackrsp != null)
             {
                 handler.GetRfidTimeoutFailed(command, nackrsp);
             }
-            else if (rspBuffer != null)
+            else if (property != null)
             {
-                handler.GetRfidTimeoutResponse(command, rspBuffer);
+                handler.GetRfidTimeoutResponse(command, property);
             }
             else
             {
@@ -48,14 +48,14 @@ namespace AlmeLix.Properties
         internal override bool NotifySynchronousSetResponse(AlmeLixCommand command, AlmeLixResponse response, IResponseHandler handler)
         {
             NackResponse nackrsp = response as NackResponse;
-            SetPropertyResponse rspBuffer = response as SetPropertyResponse;
+            SetPropertyResponse property = response as SetPropertyResponse;
             if (nackrsp != null)
             {
                 handler.SetRfidTimeoutFailed(command, nackrsp);
             }
-            else if (rspBuffer != null)
+            else if (property != null)
             {
-                handler.SetRfidTimeoutResponse(command, rspBuffer);
+                handler.SetRfidTimeoutResponse(command, property);
             }
             else
             {

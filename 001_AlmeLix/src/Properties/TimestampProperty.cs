@@ -25,7 +25,7 @@ namespace AlmeLix.Properties
 		/// </summary>
 		internal override bool Initialize (AlmeLixPacket packet, bool async)
 		{
-			if (packet == null || packet.Header == 31)
+			if (packet == null || packet.Header == (byte)CommandIdentifier.NACK)
 				return false;
 			_timestamp = AlmeLixTimestamp.FromByteArray(packet.Data, packet.PayloadIndex + 2);
 			return _timestamp != null;

@@ -32,7 +32,7 @@ namespace AlmeLix.Properties
         {
             // A header of 31 is rejected, and so is a payload under 4 bytes. The value is read
             // from the two bytes starting at offset 2 in the payload.
-            if (packet != null && packet.Header != 31)
+            if (packet != null && packet.Header != (byte)CommandIdentifier.NACK)
             {
                 if (packet.PayloadSize >= 4)
                 {
@@ -53,8 +53,7 @@ namespace AlmeLix.Properties
             byte[] buf = new byte[2];
             buf[0] = (byte)(val >> 8);
             buf[1] = (byte)(val & 0xFF);
-            SetPropertyCommand cmd = new SetPropertyCommand(Property, buf);
-            return cmd;
+            return new SetPropertyCommand(Property, buf);
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace AlmeLix.Properties
         {
             if (packet != null)
             {
-                if (packet.Header != 31)
+                if (packet.Header != (byte)CommandIdentifier.NACK)
                 {
                     // Nine payload bytes are needed. Offsets 2 to 6 are single bytes and the build
                     // word takes offsets 7 and 8. Offsets 0 and 1 are not read here.

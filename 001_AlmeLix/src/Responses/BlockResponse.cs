@@ -27,13 +27,12 @@ namespace AlmeLix.Responses
 			// Let RfidResponse member fields be set
 			base.Initialize (packet, async);
 
-			if (packet == null || packet.Header == 31)
+			if (packet == null || packet.Header == (byte)CommandIdentifier.NACK)
 				return false;
 
 			byte[] data = packet.Data;
-			int payloadSize = packet.PayloadSize;
 			
-			if (payloadSize < 8 || data == null)
+			if (packet.PayloadSize < 8 || data == null)
 				return false;
 				
 			// The block index follows the 7 fixed payload bytes and the tag ID.

@@ -17,7 +17,7 @@ namespace AlmeLix.Responses
 		internal override bool Initialize(AlmeLixPacket packet, bool async)
 		{
 			base.Initialize(packet, async);
-			if (packet == null || packet.Header == 31 || packet.PayloadSize < 0)
+			if (packet == null || packet.Header == (byte)CommandIdentifier.NACK || packet.PayloadSize < 0)
 				return false;
 			_name = Encoding.ASCII.GetString(packet.Data, packet.PayloadIndex, packet.PayloadSize);
 			return true;

@@ -16,7 +16,7 @@ namespace AlmeLix.Responses
 		internal override bool Initialize(AlmeLixPacket packet, bool async)
 		{
 			base.Initialize(packet, async);
-			if (packet == null || packet.Header == 31 || packet.PayloadSize < 2)
+			if (packet == null || packet.Header == (byte)CommandIdentifier.NACK || packet.PayloadSize < 2)
 				return false;
 			_count = AlmeLixPacket.MakeWord(packet.Data, packet.PayloadIndex);
 			return true;

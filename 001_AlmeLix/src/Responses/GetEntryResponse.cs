@@ -17,7 +17,7 @@ namespace AlmeLix.Responses
 		{
 			base.Initialize(packet, async);
 
-			if (packet == null || packet.Header == 31)
+			if (packet == null || packet.Header == (byte)CommandIdentifier.NACK)
 				return false;
 
 			// The offset depends on TagIdLength, which is 0 when the base failed to decode a tag.

@@ -18,12 +18,7 @@ namespace AlmeLix.Responses
         /// </summary>
         public override bool IsResponseFor(CommandIdentifier command)
         {
-            if (this.FailedCommand == command)
-            {
-                return true;
-            }
-
-            return false;
+            return this.FailedCommand == command;
         }
 
         internal override bool Initialize(AlmeLixPacket packet, bool async)

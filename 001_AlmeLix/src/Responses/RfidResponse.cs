@@ -28,7 +28,7 @@ namespace AlmeLix.Responses
 		{
 			base.Initialize(packet, async);
 
-			if (packet == null || packet.Header == 31)
+			if (packet == null || packet.Header == (byte)CommandIdentifier.NACK)
 				return false;
 
 			if (packet.PayloadSize < 7)

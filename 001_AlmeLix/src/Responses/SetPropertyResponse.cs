@@ -23,7 +23,7 @@ namespace AlmeLix.Responses
 		internal override bool Initialize(AlmeLixPacket packet, bool async)
 		{
 			base.Initialize(packet, async);
-			if(packet != null && packet.Header != 31)
+			if(packet != null && packet.Header != (byte)CommandIdentifier.NACK)
 			{
 				if(packet.PayloadSize >= 2)
 				{

@@ -14,26 +14,25 @@ namespace AlmeLix.Responses
             {
                 return false;
             }
-            int packetSize = packet.PacketSize;
             // Only a 4-byte packet is taken as a plain ACK.
-            if (packetSize != 4)
+            if (packet.PacketSize != AlmeLixPacket.MIN_PACKET_SIZE)
             {
                 return false;
             }
 
             byte[] packetData = packet.Data;
 
-            byte len = packetData[0];
-            byte len2 = packetData[1];
-            byte b1 = packetData[2];
-            byte b2 = packetData[3];
+            byte header = packetData[0];
+            byte sizeHigh = packetData[1];
+            byte sizeLow = packetData[2];
+            byte checksum = packetData[3];
 
             // The first and last bytes must be equal and the two middle bytes must be zero.
-            if (len != b2)
+            if (header != checksum)
             {
                 return false;
             }
-            if (len2 != 0 || b1 != 0)
+            if (sizeHigh != 0 || sizeLow != 0)
             {
                 return false;
             }

@@ -182,8 +182,7 @@ namespace AlmeLix.Core
 		internal SendStatus SetProperty(PropertyIdentifier property, Object args, IResponseHandler handler)
 		{
 			SetPropertyCommand command = _propertyFactory.BuildSetRequest(property, args);
-			SendStatus status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 
 		private void OnCommandSent(AlmeLixCommand command)
@@ -199,7 +198,7 @@ namespace AlmeLix.Core
 			// The command's own handler is notified separately only when it is not registered. A
 			// registered handler, including this API, already heard about the command above, so it
 			// is not told twice.
-			if (handler != null && HasResponseHandler(handler) == false) {
+			if (handler != null && !HasResponseHandler(handler)) {
 				handler.CommandSent(command);
 			}
 		}
@@ -222,7 +221,7 @@ namespace AlmeLix.Core
 				status.Message = "SendCommandAsync failed. Handler not specified";
 				return status;
 			}
-			// Make sure we have a valid sessionType
+			// Make sure we have a valid session
 			if (_session == null) {
 				status = new SendStatus(command.Command, false);
 				status.Message = "sendCommandAsync failed. No session";
@@ -268,8 +267,7 @@ namespace AlmeLix.Core
 			// Get requests need only the identifier, so no property factory lookup is made here.
 			// Decoding the reply relies on the property map.
 			GetPropertyCommand command = new GetPropertyCommand(property);
-			SendStatus status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 
 		public bool Enabled
@@ -284,7 +282,7 @@ namespace AlmeLix.Core
 		public bool Disable()
 		{
 			// Returns false without changing anything when already disabled.
-			if (_enabled == false) {
+			if (!_enabled) {
 				Logging.Instance.Warn("disable failed. already disabled");
 				return false;
 			}
@@ -326,13 +324,12 @@ namespace AlmeLix.Core
 			{
 				// The executing assembly is this library, so this reports the API version, not the
 				// application's version.
-				Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
-				return assembly.GetName().Version;
+				return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 			}
 		}
 
 		/// <summary>
-		/// Get the bound sessionType
+		/// Get the bound session
 		/// </summary>
 		public AlmeLixSession Session
 		{
@@ -369,7 +366,7 @@ namespace AlmeLix.Core
 		}
 
 		/// <summary>
-		/// Open a device sessionType
+		/// Open a device session
 		/// </summary>
 		public bool OpenSession()
 		{
@@ -377,7 +374,7 @@ namespace AlmeLix.Core
 		}
 
 		/// <summary>
-		/// Close the device sessionType
+		/// Close the device session
 		/// </summary>
 		public bool CloseSession()
 		{
@@ -400,8 +397,7 @@ namespace AlmeLix.Core
 		public SendStatus NoOp(IResponseHandler handler)
 		{
 			NoOpCommand command = new NoOpCommand();
-			SendStatus status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 
 		/// <summary>
@@ -686,8 +682,7 @@ namespace AlmeLix.Core
 		/// </summary>
 		public SendStatus ReadTagId(IResponseHandler handler) {
 			ReadTagIdCommand command = new ReadTagIdCommand();
-			SendStatus status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 
 		/// <summary>
@@ -715,7 +710,6 @@ namespace AlmeLix.Core
 			tag.ByteOrder = Endianness.Lsb;
 			// Data is read after the byte order change so the command gets Lsb-ordered bytes.
 			byte[] data = tag.Data;
-			int tagLength = tag.TagIdLength;
 			GetTagInfoCommand command = new GetTagInfoCommand(data);
 			tag.ByteOrder = originalByteOrder;
 			return SendCommand(command, handler);

@@ -63,7 +63,7 @@ namespace AlmeLix.Core
 	public class ResponseReceivedEventArgs : AlmeLixEventArgs<AlmeLixResponse>
 	{
 		public ResponseReceivedEventArgs(AlmeLixCommand command, AlmeLixResponse response)
-			: base(command, response, response as NackResponse, response is NackResponse == false) {}
+			: base(command, response, response as NackResponse, !(response is NackResponse)) {}
 	}
 
 	public class CommandSendEventArgs : AlmeLixEventArgs<AlmeLixResponse>

@@ -108,12 +108,10 @@ namespace AlmeLix.Core
 			Endianness order = tag.ByteOrder;
 			tag.ByteOrder = Endianness.Lsb;
 			byte[] tagId = tag.Data;
-			int tagIdLength = tag.TagIdLength;
 			ReadBlockCommand command = new ReadBlockCommand(tagId, blockIndex);
 			// Restore before sending so the caller's tag is unchanged even if SendCommand throws.
 			tag.ByteOrder = order;
-			status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 
 		/// <summary>
@@ -152,11 +150,9 @@ namespace AlmeLix.Core
 			Endianness order = tag.ByteOrder;
 			tag.ByteOrder = Endianness.Lsb;
 			byte[] tagId = tag.Data;
-			int tagIdLength = tag.TagIdLength;
 			ReadBlocksCommand command = new ReadBlocksCommand(tagId, blockIndex, blockCount);
 			tag.ByteOrder = order;
-			status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 
 		/// <summary>
@@ -200,12 +196,10 @@ namespace AlmeLix.Core
 			Endianness order = tag.ByteOrder;
 			tag.ByteOrder = Endianness.Lsb;
 			byte[] tagId = tag.Data;
-			int tagIdLength = tag.TagIdLength;
 			byte[] data = block.Data;
 			WriteBlockCommand command = new WriteBlockCommand(tagId, blockIndex, data);
 			tag.ByteOrder = order;
-			status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 
 		/// <summary>
@@ -252,12 +246,10 @@ namespace AlmeLix.Core
 			Endianness order = tag.ByteOrder;
 			tag.ByteOrder = Endianness.Lsb;
 			byte[] tagId = tag.Data;
-			int tagIdLength = tag.TagIdLength;
 			byte[] data = blocks.Data;
 			WriteBlocksCommand command = new WriteBlocksCommand(tagId, blockIndex, blockCount, data);
 			tag.ByteOrder = order;
-			status = SendCommand(command, handler);
-			return status;
+			return SendCommand(command, handler);
 		}
 		#endregion
 
@@ -558,5 +550,5 @@ namespace AlmeLix.Core
 			OnSetPropertyFailed(command, response);
 		}
 		#endregion
-	};
-};
+	}
+}

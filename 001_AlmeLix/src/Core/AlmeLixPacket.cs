@@ -74,7 +74,7 @@ namespace AlmeLix.Core
         /// gives. The size word and checksum stay unset until ComputePayloadSizeAndChecksum runs.
         /// </summary>
         public AlmeLixPacket(CommandIdentifier cmd, bool success)
-            : this(4)
+            : this(MIN_PACKET_SIZE)
         {
             this.Command = cmd;
             this.Status = success ? CommandStatus.Ok : CommandStatus.Failed;
@@ -206,7 +206,7 @@ namespace AlmeLix.Core
         /// Returns a word from the two bytes at position index
         /// in dataBuffer.
         /// </summary>
-        /// <param name="dataBuffer">an array of data containing the high and low bytes</param>
+        /// <param name="data">an array of data containing the high and low bytes</param>
         /// <param name="index">the index of the high byte, assuming (index+1) is the low byte</param>
         /// <returns></returns>
         public static UInt16 MakeWord(byte[] data, int index)
@@ -281,7 +281,7 @@ namespace AlmeLix.Core
             {
                 // Only a bare four-byte packet whose first and last bytes are both 112 counts as
                 // asynchronous.
-                if ((((this.Length == 4) && (this[HeaderIndex] == 112))) && (this[ChecksumIndex] == 112))
+                if (this.Length == MIN_PACKET_SIZE && this[HeaderIndex] == (byte)CommandIdentifier.ASYNC_PACKET && this[ChecksumIndex] == 112)
                     return true;
                 return false;
             }
@@ -336,8 +336,7 @@ namespace AlmeLix.Core
         public byte ComputeChecksum()
         {
             // Passing PacketSize - 1 leaves the checksum byte itself out of the computation.
-            byte crc = ComputeChecksum(0, this.PacketSize - 1);
-            return crc;
+            return ComputeChecksum(0, this.PacketSize - 1);
         }
 
         /// <summary>
@@ -350,8 +349,7 @@ namespace AlmeLix.Core
             GetWord(size, this.Data, this.PayloadSizeIndex);
             // The size word is written before the checksum is computed so the checksum covers it.
             // Reversing these two steps leaves a stale checksum.
-            byte crc = ComputeChecksum();
-            this[this.PacketSize - 1] = crc;
+            this[this.PacketSize - 1] = ComputeChecksum();
         }
 
         /************************************
@@ -398,7 +396,7 @@ namespace AlmeLix.Core
         {
             // Five bytes: four of framing plus one payload byte.
             AlmeLixPacket packet = new AlmeLixPacket(5, command);
-            packet[packet.PayloadIndex] = (byte)(val & 0xFF);
+            packet[packet.PayloadIndex] = val;
             packet.ComputePayloadSizeAndChecksum();
             return packet;
         }
@@ -411,7 +409,7 @@ namespace AlmeLix.Core
         public static AlmeLixPacket CreateByteArrayPacket(CommandIdentifier command, byte[] data, int len)
         {
             // data must hold at least len bytes, or Array.Copy throws.
-            AlmeLixPacket packet = new AlmeLixPacket(4 + len, command);
+            AlmeLixPacket packet = new AlmeLixPacket(MIN_PACKET_SIZE + len, command);
             Array.Copy(data, 0, packet.Data, packet.PayloadIndex, len);
             packet.ComputePayloadSizeAndChecksum();
             return packet;
@@ -430,7 +428,7 @@ namespace AlmeLix.Core
 
         public static AlmeLixPacket CreateSimpleCommandPacket(CommandIdentifier command)
         {
-            AlmeLixPacket packet = new AlmeLixPacket(4, command);
+            AlmeLixPacket packet = new AlmeLixPacket(MIN_PACKET_SIZE, command);
             packet.ComputePayloadSizeAndChecksum();
             return packet;
         }
@@ -439,12 +437,11 @@ namespace AlmeLix.Core
         {
             // ASCII encodes one byte per character, so the payload is exactly s.Length bytes. A
             // null string throws here.
-            AlmeLixPacket packet = new AlmeLixPacket(4 + s.Length, command);
+            AlmeLixPacket packet = new AlmeLixPacket(MIN_PACKET_SIZE + s.Length, command);
             ASCIIEncoding ascii = new ASCIIEncoding();
             byte[] data = ascii.GetBytes(s);
             int len = packet.PayloadSize;
-            byte[] ppData = packet.Data;
-            Array.Copy(data, 0, ppData, packet.PayloadIndex, len);
+            Array.Copy(data, 0, packet.Data, packet.PayloadIndex, len);
             packet.ComputePayloadSizeAndChecksum();
             return packet;
         }

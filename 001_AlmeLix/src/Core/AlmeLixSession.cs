@@ -21,7 +21,7 @@ namespace AlmeLix.Core
         private bool _autoConnect = false;
         DataHandlerCollection _dataHandlers = null;
         AlmeLixInvoker _invoker = null;
-        Thread _RX = null;
+        Thread _rxThread = null;
         byte[] _buffer = new byte[256];
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace AlmeLix.Core
             }
             // Cleared only once the loop has left, so StartRx starts no second thread while this
             // one may still go on.
-            _RX = null;
+            _rxThread = null;
         }
 
         /// <summary>
@@ -55,8 +55,7 @@ namespace AlmeLix.Core
         /// </summary>
         internal void InvokeDataReceived(byte[] data, int len)
         {
-            DataEventHandler method = new DataEventHandler(OnDataReceived);
-            this.Invoke(method, data, len);
+            this.Invoke(new DataEventHandler(OnDataReceived), data, len);
         }
 
         /// <summary>
@@ -67,10 +66,10 @@ namespace AlmeLix.Core
         {
             // Set before Start so the new thread does not see false and leave the loop at once.
             _rxRunning = true;
-            if (_RX == null)
+            if (_rxThread == null)
             {
-                _RX = new Thread(new ThreadStart(Rx));
-                _RX.Start();
+                _rxThread = new Thread(new ThreadStart(Rx));
+                _rxThread.Start();
                 return true;
             }
             return false;

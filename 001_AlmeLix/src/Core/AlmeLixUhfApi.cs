@@ -58,8 +58,7 @@ namespace AlmeLix.Core
         {
             // The password bytes are handed over as they are, so their length and byte order must
             // already be what the reader expects.
-            byte[] pwdBytes = password.Data;
-            EpcKillTagCommand command = new EpcKillTagCommand(pwdBytes);
+            EpcKillTagCommand command = new EpcKillTagCommand(password.Data);
             return SendCommand(command, handler); 
         }
 
@@ -82,8 +81,7 @@ namespace AlmeLix.Core
         /// <returns>One of <see cref="SendStatus">SendStatus</see>.</returns>
         public SendStatus EpcSetKillPassword(CByteArray password, IUhfResponseHandler handler)
         {
-            byte[] pwdBytes = password.Data;
-            EpcSetKillPasswordCommand command = new EpcSetKillPasswordCommand(pwdBytes);
+            EpcSetKillPasswordCommand command = new EpcSetKillPasswordCommand(password.Data);
             return SendCommand(command, handler);
         }
 
@@ -139,11 +137,7 @@ namespace AlmeLix.Core
         /// <returns>One of <see cref="SendStatus">SendStatus</see>.</returns>
         public SendStatus EpcWrite(EpcMemoryBank bank, byte addr, byte numWords, CByteArray data, IUhfResponseHandler handler)
         {
-            byte[] d = data.Data;
-            // The count is never used; numWords alone tells the reader how many words to write, so
-            // the data should hold numWords * 2 bytes.
-            int count = data.Length;
-            EpcWriteTagCommand command = new EpcWriteTagCommand((byte)bank, addr, numWords, d);
+            EpcWriteTagCommand command = new EpcWriteTagCommand((byte)bank, addr, numWords, data.Data);
             return SendCommand(command, handler);
         }
 
@@ -193,7 +187,7 @@ namespace AlmeLix.Core
             // An odd byte count drops the last byte, for example 13 bytes give 6 words.
             int wordCount = len / 2; // length in words
             // The data is written to bank 1 starting at word address 2.
-            EpcWriteTagCommand command = new EpcWriteTagCommand(1, 2, (byte)wordCount, tag.Data);
+            EpcWriteTagCommand command = new EpcWriteTagCommand((byte)EpcMemoryBank.Epc, 2, (byte)wordCount, tag.Data);
             // Restore byte order
             tag.ByteOrder = order;
             // The tag is restored before the send, so the command must already hold its own copy

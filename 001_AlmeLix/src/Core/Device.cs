@@ -247,8 +247,7 @@ namespace AlmeLix.Core
                 return -1;
             }
 
-            string address = device.AddressStr;
-            return GetCommPort(address);
+            return GetCommPort(device.AddressStr);
         }
 
         public static int GetCommPort(string address)
@@ -262,8 +261,7 @@ namespace AlmeLix.Core
                 address = address.ToLower();
                 if (address.StartsWith("com"))
                 {
-                    string aCom = address.Substring(3);
-                    comPort = Int32.Parse(aCom.Trim());
+                    comPort = Int32.Parse(address.Substring(3).Trim());
                 }
             }
             catch
@@ -286,18 +284,15 @@ namespace AlmeLix.Core
         {
             _AddressStr = reader.GetAttribute("Address");
             _Name = reader.GetAttribute("Name");
-            int c = 0;
 
             try
             {
                 // A missing or non-numeric attribute leaves _type as the constructor set it. Any
                 // number is cast as is, even one that matches no DeviceType value.
-                c = Int32.Parse( reader.GetAttribute("DeviceType") );
-                _type = (DeviceType)c;
+                _type = (DeviceType)Int32.Parse(reader.GetAttribute("DeviceType"));
             }
             catch
             {
-                c = 0;
             }
 
             // Moves the reader past this element so the caller continues at the next node.
@@ -309,8 +304,7 @@ namespace AlmeLix.Core
             writer.WriteAttributeString("Address", _AddressStr);
             writer.WriteAttributeString("Name", _Name);
             // Written as its integer value so ReadXml can parse it back.
-            int xx = (int)_type;
-            writer.WriteAttributeString("DeviceType", xx.ToString());
+            writer.WriteAttributeString("DeviceType", ((int)_type).ToString());
         }
 
         #endregion

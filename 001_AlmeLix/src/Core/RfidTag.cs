@@ -39,8 +39,7 @@ namespace AlmeLix.Core
             byte[] tagId = new byte[count];
             Array.Copy(data, index, tagId, 0, count);
 
-            RfidTag tag = new RfidTag(tagId, byteOrder);
-            return tag;
+            return new RfidTag(tagId, byteOrder);
         }
 
         /// <summary>
@@ -61,8 +60,7 @@ namespace AlmeLix.Core
                 return null;
             }
 
-            RfidTag tag = new RfidTag(bytes, byteOrder);
-            return tag;
+            return new RfidTag(bytes, byteOrder);
         }
         #endregion
 
@@ -148,12 +146,12 @@ namespace AlmeLix.Core
             }
 
             // else reverse the string
-            byte[] tOBytes = new byte[Length];
+            byte[] reversed = new byte[Length];
             // A copy is reversed, so the tag itself keeps its bytes and its order.
-            Array.Copy(this.Data, tOBytes, Length);
-            Array.Reverse(tOBytes);
+            Array.Copy(this.Data, reversed, Length);
+            Array.Reverse(reversed);
 
-            return HexConverter.ToHexString(tOBytes);
+            return HexConverter.ToHexString(reversed);
         }
         #endregion
 

@@ -31,7 +31,7 @@ namespace AlmeLix.Communication
         
         private class Native
         {
-            public const uint W_POWERBROADCAST        =       0x0218/*WM_POWERBROADCAST*/;
+            public const uint WM_POWERBROADCAST       =       0x0218;
             public const uint PBT_APMQUERYSUSPEND     =       0x0000; // Request permission to suspend
             public const uint PBT_APMQUERYSTANDBY     =       0x0001; // Request permission to stanby
             public const uint PBT_APMQUERYSUSPENDFAILED = 0x0002;     // Deny permission to standby  
@@ -406,7 +406,7 @@ namespace AlmeLix.Communication
                     return Native32.CTXBT_IsConnected(handle);
             }
 
-            public static void CTXBT_SetPostMessageCallback(BluetoothSession.BlueoothMessageHandler.PostMessageCallback cb)            
+            public static void CTXBT_SetPostMessageCallback(BluetoothSession.BluetoothMessageHandler.PostMessageCallback cb)            
             {
                 if( Is64Bit )
                     Native64.CTXBT_SetPostMessageCallback( cb );
@@ -650,7 +650,7 @@ namespace AlmeLix.Communication
             public static extern int CTXBT_IsConnected(int handle);					
 
             [DllImport("AlmeLix.Bt.CE.dll")]
-            public static extern void CTXBT_SetPostMessageCallback(BluetoothSession.BlueoothMessageHandler.PostMessageCallback cb);					
+            public static extern void CTXBT_SetPostMessageCallback(BluetoothSession.BluetoothMessageHandler.PostMessageCallback cb);					
         }
 
         private class Native64
@@ -874,7 +874,7 @@ namespace AlmeLix.Communication
             public static extern int CTXBT_IsConnected(int handle);					
 
             [DllImport("AlmeLix.Bt.CE.dll")]
-            public static extern void CTXBT_SetPostMessageCallback(BluetoothSession.BlueoothMessageHandler.PostMessageCallback cb);					
+            public static extern void CTXBT_SetPostMessageCallback(BluetoothSession.BluetoothMessageHandler.PostMessageCallback cb);					
         }
 
         #endregion
@@ -892,7 +892,7 @@ namespace AlmeLix.Communication
 
         private bool Initialize()
         {
-            _messageHandler = new BlueoothMessageHandler();
+            _messageHandler = new BluetoothMessageHandler();
             _messageHandler.MessageReceived += new MessageEventHandler(_messageHandler_MessageReceived);
 
             _log = Logging.Instance;
@@ -948,17 +948,9 @@ namespace AlmeLix.Communication
         public void DispatchMessage(int msg, IntPtr wParam, System.IntPtr lParam)
         {
             
-            // wParam and lParam are pointer sized. On a 64-bit pointer, a value beyond the int
+            // wParam is pointer sized. On a 64-bit pointer, a value beyond the int
             // range raises OverflowException, and that value is read as 0 here.
-            int lp = 0;
             int wp = 0;
-            try
-            {
-                lp = lParam.ToInt32();
-            }
-            catch(System.OverflowException)
-            {}
-
             try
             {
                 wp = wParam.ToInt32();
@@ -969,7 +961,7 @@ namespace AlmeLix.Communication
             // holding on to the message types in case we want to dispatch 
             // more specific events or parse the messages, but this is mostly
             // for debugging at this point.
-            if (msg == Native.W_POWERBROADCAST)
+            if (msg == Native.WM_POWERBROADCAST)
             {
                 // The power message codes are only matched and then dropped. This branch raises no
                 // event.
@@ -1100,7 +1092,7 @@ namespace AlmeLix.Communication
             }
         }
 
-        private class BlueoothMessageHandler : MessageWindow
+        private class BluetoothMessageHandler : MessageWindow
         {                        
             private MessageEventHandler _messageReceived;
             public event MessageEventHandler MessageReceived
@@ -1135,7 +1127,7 @@ namespace AlmeLix.Communication
             /// </summary>
             PostMessageCallback _PostMessageCallback = null;
 
-            public BlueoothMessageHandler() : base()
+            public BluetoothMessageHandler() : base()
             {                
                 try
                 {
@@ -1637,7 +1629,7 @@ namespace AlmeLix.Communication
 
             byte[] address = device.Address;
             // The address length is taken from the array itself. The library expects 6 bytes.
-            return 0 == Native.CTXBT_SetRemoteDevice(_driverHandle, address, address.Length);
+            return Native.RC_SUCCESS == Native.CTXBT_SetRemoteDevice(_driverHandle, address, address.Length);
         }
 
         /// <summary>
@@ -1872,10 +1864,10 @@ namespace AlmeLix.Communication
         /// This static flag is shared by all sessions and records only the last successful enable
         /// or disable call.
         /// </summary>
-        private static bool _logginEnabled = false;
+        private static bool _loggingEnabled = false;
 
         private Logging _log;        
-        private BlueoothMessageHandler _messageHandler;
+        private BluetoothMessageHandler _messageHandler;
         #endregion
 
         #region Private Methods        
@@ -1890,7 +1882,7 @@ namespace AlmeLix.Communication
         {
             get
             {
-                return _logginEnabled;
+                return _loggingEnabled;
             }
         }
 
@@ -1911,7 +1903,7 @@ namespace AlmeLix.Communication
             int result = Native.CTXBT_EnableLogging(toshibaLogLevel, file, maxFileSize);
             bool ret = result == Native.RC_SUCCESS;
             if (ret)
-                _logginEnabled = true;
+                _loggingEnabled = true;
             return ret;
         }
 
@@ -1926,7 +1918,7 @@ namespace AlmeLix.Communication
             int result = Native.CTXBT_DisableLogging();
             bool ret = result == Native.RC_SUCCESS;
             if (ret)
-                _logginEnabled = false;
+                _loggingEnabled = false;
             return ret;
         }
         #endregion

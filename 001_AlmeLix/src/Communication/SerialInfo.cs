@@ -59,30 +59,30 @@ namespace AlmeLix.Communication
                 string[] subkeys = devKey.GetSubKeyNames();
                 foreach (string subkey in subkeys)
                 {
-                    RegistryKey r2 = devKey.OpenSubKey(subkey);
-                    if (r2 != null)
+                    RegistryKey portKey = devKey.OpenSubKey(subkey);
+                    if (portKey != null)
                     {
                         // Name starts as the fallback and is filled in below; the address is the
                         // subkey's Port value.
-                        Device device = new Device("Serial Port", r2.GetValue("Port").ToString(), DeviceType.Serial);
+                        Device device = new Device("Serial Port", portKey.GetValue("Port").ToString(), DeviceType.Serial);
                         StringBuilder sb = new StringBuilder();
                         sb.Append(SerialInfo.baseKey_MS2);
                         sb.Append(@"\");
                         sb.Append(subkey);
                         sb.Append(@"\Services");
-                        RegistryKey r3 = Registry.LocalMachine.OpenSubKey(sb.ToString());
-                        if (r3 != null)
+                        RegistryKey servicesKey = Registry.LocalMachine.OpenSubKey(sb.ToString());
+                        if (servicesKey != null)
                         {
-                            string[] subkeys2 = r3.GetSubKeyNames();
+                            string[] serviceNames = servicesKey.GetSubKeyNames();
                             // Only the first service subkey is read, because of the break at the
                             // end of the loop.
-                            foreach (string subkey2 in subkeys2)
+                            foreach (string serviceName in serviceNames)
                             {
-                                RegistryKey r4 = r3.OpenSubKey(subkey2);
-                                if (r4 != null)
+                                RegistryKey serviceKey = servicesKey.OpenSubKey(serviceName);
+                                if (serviceKey != null)
                                 {
-                                    device.Name = r4.GetValue("name").ToString();
-                                    r4.Close();
+                                    device.Name = serviceKey.GetValue("name").ToString();
+                                    serviceKey.Close();
                                 }
                                 else
                                 {
@@ -90,14 +90,14 @@ namespace AlmeLix.Communication
                                 }
                                 break;
                             }
-                            r3.Close();
+                            servicesKey.Close();
                         }
                         else
                         {
                             device.Name = "Serial Port";
                         }
                         devices.Add(device);
-                        r2.Close();
+                        portKey.Close();
                     }
                 }
                 devKey.Close();
@@ -118,11 +118,11 @@ namespace AlmeLix.Communication
             {
                 if (key.StartsWith("Serial"))
                 {
-                    RegistryKey r = drivers.OpenSubKey(key);
-                    object oPrefix = r.GetValue("Prefix");
-                    object oFriendlyName = r.GetValue("FriendlyName");
-                    object oIndex = r.GetValue("Index");
-                    r.Close();
+                    RegistryKey driverKey = drivers.OpenSubKey(key);
+                    object oPrefix = driverKey.GetValue("Prefix");
+                    object oFriendlyName = driverKey.GetValue("FriendlyName");
+                    object oIndex = driverKey.GetValue("Index");
+                    driverKey.Close();
 
                     // Missing values get defaults so the checks below run without null tests; -1
                     // fails the range check.

@@ -9,7 +9,7 @@ namespace AlmeLix.Communication
     {
         #region Private members
 
-        private String mName;
+        private String mFullName;
 
         private String mPortName;
 
@@ -29,8 +29,8 @@ namespace AlmeLix.Communication
 
         public String FullName
         {
-            get { return mName; }
-            set { mName = value; }
+            get { return mFullName; }
+            set { mFullName = value; }
         }
 
         /// <summary>

@@ -57,5 +57,5 @@ namespace AlmeLix.Utilities
 			}
 		}
 		#endregion
-	};
+	}
 }

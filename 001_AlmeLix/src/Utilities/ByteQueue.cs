@@ -122,10 +122,9 @@ namespace AlmeLix.Utilities
             return true;
         }
 
-        public int PeekRange(CByteArray c, int index, int count)
+        public int PeekRange(CByteArray dest, int index, int count)
         {
-            byte[] bytes = c.Data;
-            return PeekRange(bytes, index, count);
+            return PeekRange(dest.Data, index, count);
         }
 
         public int PeekRange(byte[] dest, int index, int count)

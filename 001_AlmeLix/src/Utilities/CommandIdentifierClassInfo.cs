@@ -23,22 +23,21 @@ namespace AlmeLix.Utilities
         }
 
         /// <summary>
-        /// The class must derive from AlmeLixResponse, or r is null and the next call throws.
+        /// The class must derive from AlmeLixResponse, or response is null and the next call throws.
         /// </summary>
         public virtual AlmeLixResponse GetResponse(AlmeLixPacket packet, bool async)
         {
-            object o = CreateInstance();
-            AlmeLixResponse r = o as AlmeLixResponse;
-            r.Initialize(packet, async);
+            AlmeLixResponse response = CreateInstance() as AlmeLixResponse;
+            response.Initialize(packet, async);
             // Async is set after Initialize, so it is overwritten whatever Initialize did with it.
-            r.Async = async;
-            return r;
+            response.Async = async;
+            return response;
         }
 
-        public CommandIdentifierClassInfo(int commandIdentifier, Type classInfo)
+        public CommandIdentifierClassInfo(int commandIdentifier, Type responseType)
         {
             CommandIdentifier = commandIdentifier;
-            ClassInfo = classInfo;
+            ClassInfo = responseType;
         }
 
         public object CreateInstance()
@@ -50,8 +49,7 @@ namespace AlmeLix.Utilities
             // The class needs a public constructor with no parameters, or info is null and Invoke
             // throws.
             ConstructorInfo info = _classInfo.GetConstructor(new Type[0]);
-            object o = info.Invoke(null);
-            return o;
+            return info.Invoke(null);
 
 
         }

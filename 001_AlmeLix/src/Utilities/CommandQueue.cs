@@ -29,14 +29,14 @@ namespace AlmeLix.Utilities
 		{
 			if(response == null)
 				return null;
-			if(response.Async == true)
+			if(response.Async)
 				return null;
 			int count = this.Count;
 			if(count == 0)
 				return null;
 			for(int i=0;i<count;i++)
 			{
-				AlmeLixCommand command = this[i] as AlmeLixCommand;
+				AlmeLixCommand command = this[i];
 				if(command.IsValidResponse(response))
 					return command;
 			}

@@ -255,8 +255,7 @@ namespace AlmeLix.Utilities
 
             for(int i = 0; i < _count; i++)
             {
-                Device d = _devices[i];
-				if(d.Equals(device))
+				if(_devices[i].Equals(device))
 					return true;
             }
 

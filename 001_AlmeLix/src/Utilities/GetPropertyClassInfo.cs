@@ -14,7 +14,7 @@ namespace AlmeLix.Utilities
         private Dictionary<int, CommandIdentifierClassInfo> _propertyMap;
 
         public GetPropertyClassInfo()
-            :base(9, null)
+            :base((int)AlmeLix.Core.CommandIdentifier.GET_PROPERTY, null)
         {
             this._propertyMap = new Dictionary<int, CommandIdentifierClassInfo>();
         }
@@ -23,7 +23,7 @@ namespace AlmeLix.Utilities
         {
             CommandIdentifierClassInfo classInfo;
             // An unknown id yields null rather than throwing.
-            this._propertyMap.TryGetValue((int)propertyIdentifier, out classInfo);
+            this._propertyMap.TryGetValue(propertyIdentifier, out classInfo);
             return classInfo;
         }
 
@@ -38,18 +38,18 @@ namespace AlmeLix.Utilities
             if (this._propertyMap.ContainsKey(classInfo.CommandIdentifier))
                 return false;
 
-            this._propertyMap[(int)classInfo.CommandIdentifier] = classInfo;
+            this._propertyMap[classInfo.CommandIdentifier] = classInfo;
             return true;
         }
 
-        public bool AddResponseMap(int propertyIdentifier, System.Type classInfo)
+        public bool AddResponseMap(int propertyIdentifier, System.Type responseType)
         {
-            if (classInfo == null)
+            if (responseType == null)
                 return false;
             if (this._propertyMap.ContainsKey(propertyIdentifier))
                 return false;
 
-            this._propertyMap[propertyIdentifier] = new CommandIdentifierClassInfo(propertyIdentifier, classInfo);
+            this._propertyMap[propertyIdentifier] = new CommandIdentifierClassInfo(propertyIdentifier, responseType);
             return true;
         }
 
@@ -58,13 +58,11 @@ namespace AlmeLix.Utilities
             if (packet == null)
                 return null;
 
-            CommandIdentifier command = packet.Command;
-            if (command != AlmeLix.Core.CommandIdentifier.GET_PROPERTY)
+            if (packet.Command != AlmeLix.Core.CommandIdentifier.GET_PROPERTY)
                 return null;
 
-            int payloadSize = packet.PayloadSize;
             // Fewer than two payload bytes cannot hold the property id.
-            if (payloadSize < 2)
+            if (packet.PayloadSize < 2)
                 return null;
 
             // Null is returned for a null packet, another command, a short payload or an

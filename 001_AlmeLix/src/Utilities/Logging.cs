@@ -24,7 +24,7 @@ namespace AlmeLix.Utilities
         /// <summary>
         /// Created lazily by Instance; the private constructor makes this the only instance.
         /// </summary>
-        private static Logging log;
+        private static Logging _instance;
         
         private Logging()
         {
@@ -38,10 +38,10 @@ namespace AlmeLix.Utilities
             // The first access creates the instance; every later call returns that same object.
             get 
             {
-                if(log == null)
-                    log = new Logging();
+                if(_instance == null)
+                    _instance = new Logging();
                 
-                return log;
+                return _instance;
             }
         }
         

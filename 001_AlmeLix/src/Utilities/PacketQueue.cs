@@ -29,24 +29,20 @@ namespace AlmeLix.Utilities
             AlmeLixPacket packet = PeekPacket(0);
             if (packet == null)
             {
-                int count = Count;
                 // A buffer of 256 bytes or more with no packet at its head is unlikely to be
                 // waiting on a partial packet, so it is logged as an error.
-                if (count >= 256)
+                if (Count >= AlmeLixPacket.MAX_PACKET_SIZE)
                 {
-                    string hexStr = ToString();
-                    Logging.Instance.Error("Invalid receive buffer: {0}", hexStr);
+                    Logging.Instance.Error("Invalid receive buffer: {0}", ToString());
                 }
                 return null;
             }
 
             // A packet that frames correctly is still rejected if no response type matches it or
             // its checksum is wrong.
-            bool valid = IsValidPacket(packet);
-            if (!valid)
+            if (!IsValidPacket(packet))
             {
-                string hexStr = ToString();
-                Logging.Instance.Error("Invalid receive buffer: {0}", hexStr);
+                Logging.Instance.Error("Invalid receive buffer: {0}", ToString());
 
                 // do not modify the queue as each packet arrives byte by byte
                 // very importan not to return a packet until we have an entire packet
@@ -71,11 +67,11 @@ namespace AlmeLix.Utilities
 
             // This test is covered by the available check below when the index is 0. The minimum
             // packet size is 4 bytes.
-            if (count < 4)
+            if (count < AlmeLixPacket.MIN_PACKET_SIZE)
                 return null;
 
             int available = count - index;
-            if (available < 4) //min packet size is 4 bytes, not enough data is available
+            if (available < AlmeLixPacket.MIN_PACKET_SIZE) //min packet size is 4 bytes, not enough data is available
                 return null;
 
             byte cmd;
@@ -85,30 +81,30 @@ namespace AlmeLix.Utilities
             if (!AlmeLixCommand.IsValidCommand(cmd))
                 return null;
 
-            byte payloadSize;
-            if (!Peek(index + 1, out payloadSize))
+            byte sizeHigh;
+            if (!Peek(index + 1, out sizeHigh))
                 return null;
 
-            byte dummy;
-            if (!Peek(index + 2, out dummy))
+            byte sizeLow;
+            if (!Peek(index + 2, out sizeLow))
                 return null;
 
             // The size is formed from the byte at index+1 and the byte at index+2.
-            ushort payloadSizeUShort = AlmeLixPacket.MakeWord(payloadSize, dummy);
+            ushort payloadSize = AlmeLixPacket.MakeWord(sizeHigh, sizeLow);
 
-            if (payloadSizeUShort > AlmeLixPacket.MAX_PAYLOAD_SIZE)
+            if (payloadSize > AlmeLixPacket.MAX_PAYLOAD_SIZE)
                 return null;
 
             // Four bytes of overhead are added. For example, a payload of 10 makes a 14-byte
             // packet.
-            int packetSize = payloadSizeUShort + 4;
+            int packetSize = payloadSize + AlmeLixPacket.MIN_PACKET_SIZE;
             // This compares against the whole count rather than count minus index, so at a nonzero
             // index the PeekRange check below is what catches a short read.
             if (count < packetSize)
                 return null;
 
             byte checksum;
-            if (!Peek(index + 3 + payloadSizeUShort, out checksum))
+            if (!Peek(index + 3 + payloadSize, out checksum))
                 return null;
 
             AlmeLixPacket packet = new AlmeLixPacket(packetSize);
@@ -134,7 +130,7 @@ namespace AlmeLix.Utilities
 
             int bytesRemoved = 0;
             int count = Count;
-            if (count < 4)
+            if (count < AlmeLixPacket.MIN_PACKET_SIZE)
                 return 0;
 
             // we have a bunch of bytes and an invalid packet
@@ -153,9 +149,7 @@ namespace AlmeLix.Utilities
                 AlmeLixPacket packet = PeekPacket(i);
                 if (packet != null)
                 {
-                    bool valid = IsValidPacket(packet);
-
-                    if (valid == true)
+                    if (IsValidPacket(packet))
                     {
                         offsets[validPackets] = i;
                         packets[validPackets] = packet;
@@ -182,23 +176,23 @@ namespace AlmeLix.Utilities
             for (int i = validPackets - 1; i > 0; i--)
             {
                 AlmeLixPacket packet = packets[i - 1];
-                int offsetI = offsets[i];
-                int offsetIp1 = offsets[i - 1];
+                int currentOffset = offsets[i];
+                int previousOffset = offsets[i - 1];
                 int packetSize = packet.PacketSize;
 
-                int computedOffset = offsetIp1 + packetSize;
-                Logging.Instance.Trace("cur:{0} prev:{1} len:{2} comp:{3}", offsetI, offsetIp1, packetSize, computedOffset);
+                int computedOffset = previousOffset + packetSize;
+                Logging.Instance.Trace("cur:{0} prev:{1} len:{2} comp:{3}", currentOffset, previousOffset, packetSize, computedOffset);
                 // When there is a gap, the chain starts at the later packet, and everything before
                 // it is discarded.
-                if (computedOffset != offsetI)
+                if (computedOffset != currentOffset)
                 {
                     // we found no trailing valid packet at the end of the stream
                     // we'll recover by ignoreing the beginning of the byte queue
-                    offset = offsetI;
-                    Logging.Instance.Error("Computed index {0} != current index {1}", computedOffset, offsetI);
+                    offset = currentOffset;
+                    Logging.Instance.Error("Computed index {0} != current index {1}", computedOffset, currentOffset);
                     break;
                 }
-                offset = offsetIp1;
+                offset = previousOffset;
             }
 
             // here, we'll try to recover the packets at the end of the array
@@ -243,7 +237,6 @@ namespace AlmeLix.Utilities
                 response = _responseFactory.GetResponse(packet, false);
                 if (response != null)
                 {
-                    int packetSize = packet.PacketSize;
                     byte computedChecksum = packet.ComputeChecksum();
                     byte packetChecksum = packet.Checksum;
                     if (packetChecksum != computedChecksum)

@@ -10,9 +10,9 @@ namespace OpenNETCF.Win32
         /// <summary>
         /// These handle values are the standard HKEY_* constants of the Win32 API.
         /// </summary>
-        public readonly static RegistryKey LocalMachine = new OpenNETCF.Win32.RegistryKey(0x80000002, "HKEY_LOCAL_MACHINE", true, true);
-        public readonly static RegistryKey CurrentUser = new OpenNETCF.Win32.RegistryKey(0x80000001, "HKEY_CURRENT_USER", true, true);
-        public readonly static RegistryKey ClassesRoot = new OpenNETCF.Win32.RegistryKey(0x80000000, "HKEY_CLASSES_ROOT", true, true);
-        public readonly static RegistryKey Users = new OpenNETCF.Win32.RegistryKey(0x80000003, "HKEY_USERS", true, true);
+        public readonly static RegistryKey LocalMachine = new OpenNETCF.Win32.RegistryKey((uint)RootKeys.LocalMachine, "HKEY_LOCAL_MACHINE", true, true);
+        public readonly static RegistryKey CurrentUser = new OpenNETCF.Win32.RegistryKey((uint)RootKeys.CurrentUser, "HKEY_CURRENT_USER", true, true);
+        public readonly static RegistryKey ClassesRoot = new OpenNETCF.Win32.RegistryKey((uint)RootKeys.ClassesRoot, "HKEY_CLASSES_ROOT", true, true);
+        public readonly static RegistryKey Users = new OpenNETCF.Win32.RegistryKey((uint)RootKeys.Users, "HKEY_USERS", true, true);
     }
 }

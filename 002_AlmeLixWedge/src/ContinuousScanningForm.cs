@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using AlmeLix.Core;
-using AlmeLix.Properties;
 
 namespace AlmeLixWedge
 {
@@ -124,7 +123,7 @@ namespace AlmeLixWedge
                 // The reader reports the window as a ushort in milliseconds. It is shown in whole
                 // seconds, rounded, so 2600 becomes 2.6 and then index 3. The index equals the
                 // seconds only because the items run "0" to "10" in order.
-                decimal dupElimDec = (decimal)(((e.Property as UShortProperty).Value) / 1000d);
+                decimal dupElimDec = (decimal)(e.Property.Value / 1000d);
                 // This is set around the programmatic change so the SelectedIndexChanged handler
                 // does not send the value back to the reader; an unchanged index raises no event.
                 ignoreComboEvent = true;
@@ -140,7 +139,7 @@ namespace AlmeLixWedge
                 // This is set around assigning Checked so the CheckStateChanged handler skips
                 // writing the value back to the reader; an unchanged value raises no event.
                 this.ignoreCheckedEvent = true;
-                this.cbConScanEnabled.Checked = (e.Property as AlmeLix.Properties.BooleanProperty).BooleanValue;
+                this.cbConScanEnabled.Checked = e.Property.BooleanValue;
                 this.ignoreCheckedEvent = false;
             }
             if (this._api != null)

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Text;
 using AlmeLix.Core;
-using AlmeLix.Responses;
 using AlmeLix.Communication;
-using AlmeLix.Properties;
 
 
 
@@ -177,7 +175,7 @@ namespace AlmeLixWedge
 
         private void resizeForKeyboard()
         {
-            if (inputPanel1.Enabled == true)
+            if (inputPanel1.Enabled)
             {
 
                 // With the soft keyboard up, the tab control is pinned to the top and sized to the
@@ -201,7 +199,7 @@ namespace AlmeLixWedge
             {
                 return;
             }
-            if (_session.StartDeviceSearch() == false)
+            if (!_session.StartDeviceSearch())
             {
                 MessageBox.Show("Could not search");
                 return;
@@ -220,7 +218,7 @@ namespace AlmeLixWedge
             {
                 return false;
             }
-            if (_session.SetDevice(device) == false)
+            if (!_session.SetDevice(device))
             {
                 return false;
             }
@@ -247,11 +245,11 @@ namespace AlmeLixWedge
             {
                 return;
             }
-            if (SetDevice() == false)
+            if (!SetDevice())
             {
                 return;
             }
-            if (_session.Open() == false)
+            if (!_session.Open())
             {
                 return;
             }
@@ -269,8 +267,7 @@ namespace AlmeLixWedge
                 // non-empty.
                 if (configSettings.LastConnectedDeviceAddress != "" && configSettings.LastConnectedDeviceName != "")
                 {
-                    Device device = new Device(configSettings.LastConnectedDeviceName, configSettings.LastConnectedDeviceAddress);
-                    cbDevices.Items.Add(device);
+                    cbDevices.Items.Add(new Device(configSettings.LastConnectedDeviceName, configSettings.LastConnectedDeviceAddress));
                 }
             }
             // Any exception from creating the session leaves _session null and no handlers wired.
@@ -300,7 +297,7 @@ namespace AlmeLixWedge
         }
         private void _api_DuplicateEliminationEvent(object state, DuplicateEliminationEventArgs e)
         {
-            MessageBox.Show(((UShortProperty)e.Property).Value.ToString());
+            MessageBox.Show(e.Property.Value.ToString());
         }
         private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -318,11 +315,8 @@ namespace AlmeLixWedge
             {
                 if (wedgeEnabled)
                 {
-                    ReadTagIdResponse response = e.Response;
-                    RfidTag tag = response.RfidTag;
                     // The tag ID is taken in big-endian byte order before it is typed or copied.
-                    string tagString = tag.ToString(Endianness.Msb);
-                    HandleAsyncTagId(tagString);
+                    HandleAsyncTagId(e.Response.RfidTag.ToString(Endianness.Msb));
                 }
             }
         }

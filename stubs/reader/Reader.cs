@@ -94,7 +94,7 @@ namespace AlmeLixReader
         static readonly Dictionary<ushort, byte[]> _properties = new Dictionary<ushort, byte[]>();
         static readonly List<Entry> _entries = new List<Entry>();
         static readonly List<Tag> _tags = new List<Tag>();
-        static Entry _lastTag;                       // the last scan, while its tag is in the field
+        static Entry _lastScan;                      // the last scan, while its tag is in the field
         static string _reply;                        // what the current request was answered with
 
         static int Main(string[] args)
@@ -240,8 +240,8 @@ namespace AlmeLixReader
                     break;
 
                 case GET_TAG_ID:
-                    if (_lastTag == null) Nack(cmd, ST_FAILED);
-                    else Send(cmd, TagPayload(_lastTag));
+                    if (_lastScan == null) Nack(cmd, ST_FAILED);
+                    else Send(cmd, TagPayload(_lastScan));
                     break;
 
                 case GET_STATUS:
@@ -288,7 +288,7 @@ namespace AlmeLixReader
                     break;
 
                 case READ_UHF: case WRITE_UHF: case LOCK_UHF: case SET_KILL_PWD: case KILL:
-                    AnswerEpc(cmd, payload, _lastTag == null ? null : _lastTag.Tag);
+                    AnswerEpc(cmd, payload, _lastScan == null ? null : _lastScan.Tag);
                     break;
 
                 default:
@@ -365,7 +365,7 @@ namespace AlmeLixReader
                     Nack(cmd, ST_NOT_PERMITTED);
                 else
                 {
-                    _lastTag = null; // out of the field
+                    _lastScan = null; // out of the field
                     Send(cmd);
                 }
             }
@@ -429,7 +429,7 @@ namespace AlmeLixReader
                     entry.Timestamp = Now();
                     entry.Tag = FindTag(idLsbFirst);
                     if (entry.Tag == null) _tags.Add(entry.Tag = new Tag(id));
-                    _lastTag = entry;
+                    _lastScan = entry;
                     _entries.Add(entry);
                     bool sent = Push(Build(ASYNC_PACKET, new byte[0]), Build(GET_TAG_ID, TagPayload(entry)));
                     Console.WriteLine("scan {0}{1}", line.ToUpperInvariant(), sent ? "" : " (no client)");
